@@ -142,7 +142,7 @@ namespace StubSimulation
                 {
                     if (TriggerMode)
                     {
-                        while (m_bRunning && m_nTriggers == 0)
+                        while (m_bRunning && TriggerMode && m_nTriggers == 0)
                         {
                             Monitor.Wait(m_pcLock, 50);
                         }

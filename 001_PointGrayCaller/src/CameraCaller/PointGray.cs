@@ -416,7 +416,7 @@ namespace PointGrayCaller
                                 {
                                     byte* pImageData = rawImage.data;
 
-                                    PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.eBayerRG, false,
+                                    PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.RGGB, false,
                                                                                       new System.IntPtr(pImageData), (int) rawImage.stride,
                                                                                       bitmapData.Scan0, bitmapData.Stride, bitmapData.Width, bitmapData.Height,
                                                                                       Params.m_afGamma[0], Params.m_afGamma[1], Params.m_afGamma[2],
@@ -431,7 +431,7 @@ namespace PointGrayCaller
                                 {
                                     byte* pImageData = rawImage.data;
 
-                                    PictureFormatTransform.Instance.YUV422Packed_To_DIB(PictureFormatTransform.YUV422_Type.eYUV422_UYVY_FLY,
+                                    PictureFormatTransform.Instance.YUV422Packed_To_DIB(PictureFormatTransform.YUV422_Type.UYVY,
                                                                                            new System.IntPtr(pImageData),
                                                                                            bitmapData.Scan0, bitmapData.Width, bitmapData.Height);
                                 }
@@ -726,6 +726,9 @@ namespace PointGrayCaller
             try
             {
                 Format7ImageSettings settings = new Format7ImageSettings();
+                uint packetBytes = 0;
+                float percentage = 0.0f;
+                cam.GetFormat7Configuration(settings, ref packetBytes, ref percentage);
 
                 bool supported = false;
 
@@ -901,6 +904,10 @@ namespace PointGrayCaller
                         cam.SetProperty(gongyiProperty1);
                     }
                 }                
+
+                cam.SetFormat7Configuration(settings, percentage);
+                m_nWidth = settings.width;
+                m_nHeight = settings.height;
             }
             catch (Exception)
             {

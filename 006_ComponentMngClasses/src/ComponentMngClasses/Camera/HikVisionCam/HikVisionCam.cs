@@ -336,35 +336,35 @@ namespace HikVisionCameraCaller
                 }
                 else if (pFrameInfo.enPixelType == MyCamera.MvGvspPixelType.PixelType_Gvsp_BayerBG8)
                 {
-                    PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.BAYERBG, false,
-                        pData, (int)m_nWidth, m_pcCurBmpTmp, (int)m_nWidth, (int)m_nWidth,
+                    PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.BGGR, false,
+                        pData, (int)m_nWidth, m_pcCurBmpTmp, nNew, (int)m_nWidth,
                         (int)m_nHeight, Params.m_afGamma[0], Params.m_afGamma[1], Params.m_afGamma[2],
                         Params.m_afWhiteBalance[0], Params.m_afWhiteBalance[1], Params.m_afWhiteBalance[2]);
                 }
                 else if (pFrameInfo.enPixelType == MyCamera.MvGvspPixelType.PixelType_Gvsp_BayerGB8)
                 {
-                    PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.BAYERGB, false,
-                        pData, (int)m_nWidth, m_pcCurBmpTmp, (int)m_nWidth, (int)m_nWidth,
+                    PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.GBRG, false,
+                        pData, (int)m_nWidth, m_pcCurBmpTmp, nNew, (int)m_nWidth,
                         (int)m_nHeight, Params.m_afGamma[0], Params.m_afGamma[1], Params.m_afGamma[2],
                         Params.m_afWhiteBalance[0], Params.m_afWhiteBalance[1], Params.m_afWhiteBalance[2]);
                 }
                 else if (pFrameInfo.enPixelType == MyCamera.MvGvspPixelType.PixelType_Gvsp_BayerGR8)
                 {
-                    PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.BAYERGR, false,
-                        pData, (int)m_nWidth, m_pcCurBmpTmp, (int)m_nWidth, (int)m_nWidth,
+                    PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.GRBG, false,
+                        pData, (int)m_nWidth, m_pcCurBmpTmp, nNew, (int)m_nWidth,
                         (int)m_nHeight, Params.m_afGamma[0], Params.m_afGamma[1], Params.m_afGamma[2],
                         Params.m_afWhiteBalance[0], Params.m_afWhiteBalance[1], Params.m_afWhiteBalance[2]);
                 }
                 else if (pFrameInfo.enPixelType == MyCamera.MvGvspPixelType.PixelType_Gvsp_BayerRG8)
                 {
-                    PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.BAYERRG, false,
-                        pData, (int)m_nWidth, m_pcCurBmpTmp, (int)m_nWidth, (int)m_nWidth,
+                    PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.RGGB, false,
+                        pData, (int)m_nWidth, m_pcCurBmpTmp, nNew, (int)m_nWidth,
                         (int)m_nHeight, Params.m_afGamma[0], Params.m_afGamma[1], Params.m_afGamma[2],
                         Params.m_afWhiteBalance[0], Params.m_afWhiteBalance[1], Params.m_afWhiteBalance[2]);
                 }
                 else if (pFrameInfo.enPixelType == MyCamera.MvGvspPixelType.PixelType_Gvsp_YUV422_YUYV_Packed)
                 {
-                    PictureFormatTransform.Instance.YUV422Packed_To_DIB(PictureFormatTransform.YUV422_Type.HW1, pData, m_pcCurBmpTmp,
+                    PictureFormatTransform.Instance.YUV422Packed_To_DIB(PictureFormatTransform.YUV422_Type.YUYV, pData, m_pcCurBmpTmp,
                     (int)m_nWidth, (int)m_nHeight);
                 }
                 else

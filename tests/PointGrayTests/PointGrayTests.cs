@@ -1,0 +1,236 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using PointGrayCaller;
+using Xunit;
+
+namespace PointGrayTests
+{
+    // The simulated cameras (stubs/FlyCapture2Managed): 15230001 and 15230002, 640x480, scene bands R | G | B.
+    public class PointGrayTests
+    {
+        private const string c_strID = "15230001";
+        private readonly string m_strBase = Path.Combine(Path.GetTempPath(), "PointGrayTests-" + Guid.NewGuid().ToString("N"));
+
+        public PointGrayTests()
+        {
+            CameraCaller.SettingBasePath = m_strBase;
+        }
+
+        private static string setting(string strPixFmt, string strROI, int nTrigger = 0)
+        {
+            return "<PixFmt>" + strPixFmt + "</PixFmt><TriggerSource>Software</TriggerSource><ROI>" + strROI +
+                   "</ROI><Exposure>10000</Exposure><Gain>0</Gain><Trigger>" + nTrigger + "</Trigger>";
+        }
+
+        // as Environment does: init, setSetting, start
+        private static CameraCaller open(string strSetting)
+        {
+            CameraCaller cam = CameraCaller.getInstanceByID(c_strID);
+            Assert.True(cam.init(), CameraCaller.LastError);
+            cam.setSetting(strSetting);
+            Assert.True(cam.start(null, 1000), CameraCaller.LastError);
+            return cam;
+        }
+
+        private static Bitmap fetch(CameraCaller cam)
+        {
+            Bitmap pcBmp = null;
+            uint nIndex = 0;
+            Assert.True(cam.fetchImage(ref pcBmp, ref nIndex, 5000), CameraCaller.LastError);
+            return pcBmp;
+        }
+
+        private static void assertColor(Color c, int r, int g, int b)
+        {
+            Assert.InRange(c.R, r - 3, r + 3);
+            Assert.InRange(c.G, g - 3, g + 3);
+            Assert.InRange(c.B, b - 3, b + 3);
+        }
+
+        [Fact]
+        public void GetCameraIDsListsBothCamerasBySerial()
+        {
+            Assert.Equal(new[] { "15230001", "15230002" }, CameraCaller.getCameraIDs());
+        }
+
+        [Theory]
+        [InlineData("PIXEL_FORMAT_MONO8", 96, 96, 96)]
+        [InlineData("PIXEL_FORMAT_RAW8", 180, 60, 60)]
+        [InlineData("PIXEL_FORMAT_422YUV8", 180, 60, 60)]
+        [InlineData("PIXEL_FORMAT_RGB8", 180, 60, 60)]
+        public void FetchImageConvertsEachPixelFormat(string strPixFmt, int r, int g, int b)
+        {
+            CameraCaller cam = open(setting(strPixFmt, "0,0,0,0"));
+            try
+            {
+                Bitmap pcBmp = fetch(cam);
+                Assert.Equal(new Size(640, 480), pcBmp.Size);
+                Assert.Equal(strPixFmt == "PIXEL_FORMAT_MONO8" ? PixelFormat.Format8bppIndexed : PixelFormat.Format24bppRgb, pcBmp.PixelFormat);
+                assertColor(pcBmp.GetPixel(100, 101), r, g, b);
+            }
+            finally
+            {
+                cam.uninit();
+            }
+        }
+
+        [Fact]
+        public void SettingsWithAnotherFormatAndRoiChangeTheFrames()
+        {
+            CameraCaller cam = open(setting("PIXEL_FORMAT_MONO8", "0,0,0,0"));
+            try
+            {
+                Assert.Equal(PixelFormat.Format8bppIndexed, fetch(cam).PixelFormat);
+                // while running, as a host may do: the right band only, in colour
+                cam.setSetting(setting("PIXEL_FORMAT_RGB8", "428,100,200,100"));
+                Bitmap pcBmp = fetch(cam);
+                Assert.Equal(new Size(200, 100), pcBmp.Size);
+                assertColor(pcBmp.GetPixel(10, 10), 60, 60, 180);
+                // a ROI larger than the sensor is cut to the sensor
+                cam.setSetting(setting("PIXEL_FORMAT_RGB8", "0,0,1000,2000"));
+                Assert.Equal(new Size(640, 480), fetch(cam).Size);
+                Assert.Contains("<ROI>0,0,640,480</ROI>", cam.getSetting());
+            }
+            finally
+            {
+                cam.uninit();
+            }
+        }
+
+        [Fact]
+        public void TriggerModeGivesOneFramePerSoftwareTrigger()
+        {
+            CameraCaller cam = open(setting("PIXEL_FORMAT_MONO8", "0,0,0,0", 1));
+            try
+            {
+                Bitmap pcBmp = null;
+                uint nIndex = 0;
+                Assert.False(cam.fetchImage(ref pcBmp, ref nIndex, 300));
+                Assert.True(cam.trigger());
+                Assert.True(cam.fetchImage(ref pcBmp, ref nIndex, 5000), CameraCaller.LastError);
+                Assert.False(cam.fetchImage(ref pcBmp, ref nIndex, 300));
+            }
+            finally
+            {
+                cam.uninit();
+            }
+        }
+
+        [Fact]
+        public void GigeNetInfoReadsBackForcedAddress()
+        {
+            CameraCaller cam = CameraCaller.getInstanceByID("15230002");
+            string strIP, strMask, strGateway;
+            Assert.True(cam.GigeNetInfo(out strIP, out strMask, out strGateway));
+            Assert.Equal(new[] { "127.0.0.12", "255.0.0.0", "127.0.0.1" }, new[] { strIP, strMask, strGateway });
+            try
+            {
+                Assert.True(cam.GigeForceIP("127.0.0.22", "255.255.0.0", "127.0.0.2"));
+                Assert.True(cam.GigeNetInfo(out strIP, out strMask, out strGateway));
+                Assert.Equal(new[] { "127.0.0.22", "255.255.0.0", "127.0.0.2" }, new[] { strIP, strMask, strGateway });
+            }
+            finally
+            {
+                cam.GigeForceIP("127.0.0.12", "255.0.0.0", "127.0.0.1");
+            }
+        }
+
+        [Fact]
+        public void SaveSettingThenInitReadsTheFileBack()
+        {
+            CameraCaller cam = open(setting("PIXEL_FORMAT_RAW8", "0,0,320,240"));
+            string strSaved = cam.getSetting();
+            cam.saveSetting();
+            cam.setSetting(setting("PIXEL_FORMAT_MONO8", "0,0,0,0"));
+            cam.uninit();
+            Assert.True(cam.init());
+            Assert.Equal(strSaved, cam.getSetting());
+            cam.uninit();
+        }
+
+        [Fact]
+        public void UnknownSerialFailsWithLastError()
+        {
+            CameraCaller cam = CameraCaller.getInstanceByID("99999");
+            Assert.False(cam.init());
+            Assert.Contains("相机初始化失败", CameraCaller.LastError);
+            Assert.False(cam.start(null, 1000));
+            Bitmap pcBmp = null;
+            uint nIndex = 0;
+            Assert.False(cam.fetchImage(ref pcBmp, ref nIndex, 100));
+            Assert.Equal("相机尚未启动.", CameraCaller.LastError);
+            string strIP, strMask, strGateway;
+            Assert.False(cam.GigeNetInfo(out strIP, out strMask, out strGateway));
+        }
+
+        private static T waitFor<T>(Func<T> fnGet) where T : class
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                T t = fnGet();
+                if (t != null)
+                {
+                    return t;
+                }
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException();
+        }
+
+        private static Form openForm(string strType)
+        {
+            return Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == strType);
+        }
+
+        private static void click(Form pcForm, string strButton)
+        {
+            pcForm.BeginInvoke((MethodInvoker)delegate { ((Button)pcForm.Controls.Find(strButton, true)[0]).PerformClick(); });
+        }
+
+        // The form as a user drives it: live frames, ROI dialog (size rounded to the camera's steps), OK saves.
+        [Fact]
+        public void ConfigWindowShowsFramesSetsRoiAndOkSaves()
+        {
+            CameraCaller cam = CameraCaller.getInstanceByID(c_strID);
+            Assert.True(cam.init());
+            cam.setSetting(setting("PIXEL_FORMAT_MONO8", "0,0,0,0"));
+            Exception pcError = null;
+            Thread pcUser = new Thread(() =>
+            {
+                try
+                {
+                    Form dlg = waitFor(() => openForm("frmConfig"));
+                    PictureBox pbView = (PictureBox)dlg.Controls.Find("pbView", true)[0];
+                    waitFor(() => pbView.Image);
+                    click(dlg, "btnROI");
+                    Form frmROI = waitFor(() => openForm("frmROISetting"));
+                    frmROI.Invoke((MethodInvoker)delegate { ((Rectifty.frmROISetting)frmROI).ROI = new Rectangle(0, 0, 322, 241); });
+                    click(frmROI, "btnOK");
+                    waitFor(() => pbView.Image != null && pbView.Image.Width == 320 ? pbView.Image : null);
+                    click(dlg, "btnOK");
+                }
+                catch (Exception e)
+                {
+                    pcError = e;
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToArray())
+                    {
+                        f.BeginInvoke((MethodInvoker)f.Close);
+                    }
+                }
+            });
+            pcUser.Start();
+            cam.showConfigWindow();
+            pcUser.Join();
+            cam.uninit();
+            Assert.Null(pcError);
+            string strSaved = File.ReadAllText(m_strBase + "\\" + c_strID + "-CameraSetting.txt");
+            Assert.Contains("<ROI>0,0,320,240</ROI>", strSaved);
+            Assert.Contains("<Trigger>1</Trigger>", strSaved);
+        }
+    }
+}
