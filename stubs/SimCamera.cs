@@ -212,6 +212,16 @@ namespace StubSimulation
             int nBpp = BytesPerPixel(ePixel);
             SimFrame pcFrame = new SimFrame { Width = nW, Height = nH, Stride = nW * nBpp, Pixel = ePixel, Index = nFrame };
             pcFrame.Data = new byte[pcFrame.Stride * nH];
+            // scene levels are whole numbers: one table a channel
+            byte[,] auchLut = new byte[3, 256];
+            for (int c = 0; c < 3; c++)
+            {
+                for (int i = 0; i < 256; i++)
+                {
+                    double v = Math.Min(255, i * adGain[c]);
+                    auchLut[c, i] = (byte)Math.Round(Math.Min(255, 255 * Math.Pow(v / 255, 1 / dGamma)));
+                }
+            }
             double[] adRGB = new double[3];
             byte[] auchRGB = new byte[3];
             for (int y = 0; y < nH; y++)
@@ -221,8 +231,7 @@ namespace StubSimulation
                     SceneColor(x + nOffX, y + nOffY, nFrame, SensorWidth, SensorHeight, adRGB);
                     for (int c = 0; c < 3; c++)
                     {
-                        double v = Math.Min(255, adRGB[c] * adGain[c]);
-                        auchRGB[c] = (byte)Math.Round(Math.Min(255, 255 * Math.Pow(v / 255, 1 / dGamma)));
+                        auchRGB[c] = auchLut[c, (int)adRGB[c]];
                     }
                     Put(pcFrame, x, y, auchRGB);
                 }

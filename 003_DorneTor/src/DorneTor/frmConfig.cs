@@ -289,12 +289,15 @@ namespace DorneTor
                                     Bitmap l_pcBuf;
                                     l_pcBuf = new Bitmap(l_pcBitmap.Width, l_pcBitmap.Height, l_pcBitmap.PixelFormat);
                                     // 设置灰度图像的调色板颜色表为灰度色
-                                    ColorPalette palette = l_pcBuf.Palette;
-                                    for (int i = 0; i < palette.Entries.Length; i++)
+                                    if (l_pcBuf.PixelFormat == PixelFormat.Format8bppIndexed)
                                     {
-                                        palette.Entries[i] = Color.FromArgb(i, i, i);
+                                        ColorPalette palette = l_pcBuf.Palette;
+                                        for (int i = 0; i < palette.Entries.Length; i++)
+                                        {
+                                            palette.Entries[i] = Color.FromArgb(i, i, i);
+                                        }
+                                        l_pcBuf.Palette = palette;
                                     }
-                                    l_pcBuf.Palette = palette;
                                     pbView.Image = l_pcBuf;
                                 }
 

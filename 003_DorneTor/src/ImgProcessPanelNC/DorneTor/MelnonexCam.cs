@@ -343,12 +343,12 @@ namespace DorneTor
                                 {
                                     //先固定，再转换IntPtr
                                     PictureFormatTransform.Instance.BayerToColor24(
-                                        PictureFormatTransform.BayerType.BGGR,
+                                        PictureFormatTransform.BayerType.GRBG,
                                         false,
                                         new IntPtr(ptr),
                                         stride,
                                         mBmpBufferTmp,
-                                        (int)m_nWidth,
+                                        dst_out_stride,
                                         (int)m_nWidth,
                                         (int)m_nHeight,
                                         Params.m_afGamma[0],
@@ -369,12 +369,12 @@ namespace DorneTor
                                 {
                                     //先固定，再转换IntPtr
                                     PictureFormatTransform.Instance.BayerToColor24(
-                                        PictureFormatTransform.BayerType.GBRG,
+                                        PictureFormatTransform.BayerType.RGGB,
                                         false,
                                         new IntPtr(ptr),
                                         stride,
                                         mBmpBufferTmp,
-                                        (int)m_nWidth,
+                                        dst_out_stride,
                                         (int)m_nWidth,
                                         (int)m_nHeight,
                                         Params.m_afGamma[0],
@@ -395,12 +395,12 @@ namespace DorneTor
                                 {
                                     //先固定，再转换IntPtr
                                     PictureFormatTransform.Instance.BayerToColor24(
-                                        PictureFormatTransform.BayerType.RGGB,
+                                        PictureFormatTransform.BayerType.BGGR,
                                         false,
                                         new IntPtr(ptr),
                                         stride,
                                         mBmpBufferTmp,
-                                        (int)m_nWidth,
+                                        dst_out_stride,
                                         (int)m_nWidth,
                                         (int)m_nHeight,
                                         Params.m_afGamma[0],
@@ -421,12 +421,12 @@ namespace DorneTor
                                 {
                                     //先固定，再转换IntPtr
                                     PictureFormatTransform.Instance.BayerToColor24(
-                                        PictureFormatTransform.BayerType.GRBG,
+                                        PictureFormatTransform.BayerType.GBRG,
                                         false,
                                         new IntPtr(ptr),
                                         stride,
                                         mBmpBufferTmp,
-                                        (int)m_nWidth,
+                                        dst_out_stride,
                                         (int)m_nWidth,
                                         (int)m_nHeight,
                                         Params.m_afGamma[0],
@@ -447,7 +447,7 @@ namespace DorneTor
                                 {
                                     //先固定，再转换IntPtr
                                     PictureFormatTransform.Instance.YUV422Packed_To_DIB(
-                                        PictureFormatTransform.YUV422_Type.UY0VY1,
+                                        PictureFormatTransform.YUV422_Type.UYVY,
                                         new IntPtr(ptr),
                                         mBmpBufferTmp,
                                         (int)m_nWidth,

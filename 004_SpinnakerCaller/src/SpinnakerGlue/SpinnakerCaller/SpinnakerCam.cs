@@ -302,13 +302,13 @@ namespace SpinnakerCaller
                                 {
                                     byte* pData = (byte*)rawImage.NativeData;
                                     memcpy(bmpData.Scan0, new IntPtr(pData), (uint)(bmpData.Stride * bmpData.Height)); 
-                                    PictureFormatTransformCaller.PictureFormatTransform.Instance.Exg_RB(bmpData.Scan0, bmpData.Width, bmpData.Height);
                                 }
                                 break;
                             case PixelFormatEnums.RGB8:
                                 {
                                     byte* pData = (byte*)rawImage.NativeData;
                                     memcpy(bmpData.Scan0, new IntPtr(pData), (uint)(bmpData.Stride * bmpData.Height));
+                                    PictureFormatTransformCaller.PictureFormatTransform.Instance.Exg_RB(bmpData.Scan0, bmpData.Width, bmpData.Height);
                                 }
                                 break;
                             case PixelFormatEnums.BayerRG8:

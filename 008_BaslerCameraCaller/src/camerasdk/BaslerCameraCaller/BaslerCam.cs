@@ -385,39 +385,39 @@ namespace BaslerCameraCaller
 
                         if( eBasPixelFmt == EPylonPixelType.PixelType_BayerGR8 && nTempDataSize == nDataSize )
                         {	//如果是BayerGR8数据
-                            PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.BAYER_GR, false, pPTR,
+                            PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.GRBG, false, pPTR,
 		                        m_hGrabResult.SizeX, pcBmpData.Scan0, pcBmpData.Stride, pcBmpData.Width, pcBmpData.Height,
-		                        CameraCaller.Params.m_afGamma[0],CameraCaller.Params.m_afGamma[1],CameraCaller.Params.m_afGamma[2],
-                                CameraCaller.Params.m_afWhiteBalance[0],CameraCaller.Params.m_afWhiteBalance[1],CameraCaller.Params.m_afWhiteBalance[2]);
+		                        Params.m_afGamma[0],Params.m_afGamma[1],Params.m_afGamma[2],
+                                Params.m_afWhiteBalance[0],Params.m_afWhiteBalance[1],Params.m_afWhiteBalance[2]);
                             bRetVal = true;
                         }
                         else if( eBasPixelFmt == EPylonPixelType.PixelType_BayerRG8 && nTempDataSize == nDataSize )
                         {	//如果是BayerRG8数据
-                            PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.BAYER_RG, false, pPTR,
+                            PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.RGGB, false, pPTR,
 		                        m_hGrabResult.SizeX, pcBmpData.Scan0, pcBmpData.Stride, pcBmpData.Width, pcBmpData.Height,
-		                        CameraCaller.Params.m_afGamma[0],CameraCaller.Params.m_afGamma[1],CameraCaller.Params.m_afGamma[2],
-                                CameraCaller.Params.m_afWhiteBalance[0],CameraCaller.Params.m_afWhiteBalance[1],CameraCaller.Params.m_afWhiteBalance[2]);
+		                        Params.m_afGamma[0],Params.m_afGamma[1],Params.m_afGamma[2],
+                                Params.m_afWhiteBalance[0],Params.m_afWhiteBalance[1],Params.m_afWhiteBalance[2]);
                             bRetVal = true;
                         }
                         else if( eBasPixelFmt == EPylonPixelType.PixelType_BayerBG8 && nTempDataSize == nDataSize)
                         {	//如果是BayerBG8数据
-                            PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.BAYER_BG, false, pPTR,
+                            PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.BGGR, false, pPTR,
 		                        m_hGrabResult.SizeX, pcBmpData.Scan0, pcBmpData.Stride, pcBmpData.Width, pcBmpData.Height,
-		                        CameraCaller.Params.m_afGamma[0],CameraCaller.Params.m_afGamma[1],CameraCaller.Params.m_afGamma[2],
-                                CameraCaller.Params.m_afWhiteBalance[0],CameraCaller.Params.m_afWhiteBalance[1],CameraCaller.Params.m_afWhiteBalance[2]);
+		                        Params.m_afGamma[0],Params.m_afGamma[1],Params.m_afGamma[2],
+                                Params.m_afWhiteBalance[0],Params.m_afWhiteBalance[1],Params.m_afWhiteBalance[2]);
                             bRetVal = true;
                         }
                         else if( eBasPixelFmt == EPylonPixelType.PixelType_BayerGB8 && nTempDataSize == nDataSize)
                         {	//如果是BayerGB8数据
-                            PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.BAYER_GB, false, pPTR,
+                            PictureFormatTransform.Instance.BayerToColor24(PictureFormatTransform.BayerType.GBRG, false, pPTR,
 		                        m_hGrabResult.SizeX, pcBmpData.Scan0, pcBmpData.Stride, pcBmpData.Width, pcBmpData.Height,
-		                        CameraCaller.Params.m_afGamma[0],CameraCaller.Params.m_afGamma[1],CameraCaller.Params.m_afGamma[2],
-                                CameraCaller.Params.m_afWhiteBalance[0],CameraCaller.Params.m_afWhiteBalance[1],CameraCaller.Params.m_afWhiteBalance[2]);
+		                        Params.m_afGamma[0],Params.m_afGamma[1],Params.m_afGamma[2],
+                                Params.m_afWhiteBalance[0],Params.m_afWhiteBalance[1],Params.m_afWhiteBalance[2]);
                             bRetVal = true;
                         }
                         else if (eBasPixelFmt == EPylonPixelType.PixelType_YUV422_YUYV_Packed && nTempDataSize == nDataSize * 2)
                         {
-                            PictureFormatTransform.Instance.YUV422Packed_To_DIB(PictureFormatTransform.YUV422_Type.YUV_422_Pack__YUYV,
+                            PictureFormatTransform.Instance.YUV422Packed_To_DIB(PictureFormatTransform.YUV422_Type.YUYV,
                                 pPTR, pcBmpData.Scan0, pcBmpData.Width, pcBmpData.Height);
                             bRetVal = true;
                         } 
@@ -478,42 +478,42 @@ namespace BaslerCameraCaller
 
             // 记住之前值
             CameraParams pcParamsBack = new CameraParams();
-            pcParamsBack.m_afGamma[0] = CameraCaller.Params.m_afGamma[0];
-            pcParamsBack.m_afGamma[1] = CameraCaller.Params.m_afGamma[1];
-            pcParamsBack.m_afGamma[2] = CameraCaller.Params.m_afGamma[2];
-            pcParamsBack.m_afWhiteBalance[0] = CameraCaller.Params.m_afWhiteBalance[0];
-            pcParamsBack.m_afWhiteBalance[1] = CameraCaller.Params.m_afWhiteBalance[1];
-            pcParamsBack.m_afWhiteBalance[2] = CameraCaller.Params.m_afWhiteBalance[2];
-            pcParamsBack.m_bTrigger = CameraCaller.Params.m_bTrigger;
-            pcParamsBack.m_nExposureUs = CameraCaller.Params.m_nExposureUs;
-            pcParamsBack.m_fGain = CameraCaller.Params.m_fGain;
-            pcParamsBack.m_nTriggerDelayUs = CameraCaller.Params.m_nTriggerDelayUs;
-            pcParamsBack.m_strPixFmt = CameraCaller.Params.m_strPixFmt;
-            pcParamsBack.m_strTriggerSource = CameraCaller.Params.m_strTriggerSource;
-            pcParamsBack.m_strWhiteBalanceAuto = CameraCaller.Params.m_strWhiteBalanceAuto;
+            pcParamsBack.m_afGamma[0] = Params.m_afGamma[0];
+            pcParamsBack.m_afGamma[1] = Params.m_afGamma[1];
+            pcParamsBack.m_afGamma[2] = Params.m_afGamma[2];
+            pcParamsBack.m_afWhiteBalance[0] = Params.m_afWhiteBalance[0];
+            pcParamsBack.m_afWhiteBalance[1] = Params.m_afWhiteBalance[1];
+            pcParamsBack.m_afWhiteBalance[2] = Params.m_afWhiteBalance[2];
+            pcParamsBack.m_bTrigger = Params.m_bTrigger;
+            pcParamsBack.m_nExposureUs = Params.m_nExposureUs;
+            pcParamsBack.m_fGain = Params.m_fGain;
+            pcParamsBack.m_nTriggerDelayUs = Params.m_nTriggerDelayUs;
+            pcParamsBack.m_strPixFmt = Params.m_strPixFmt;
+            pcParamsBack.m_strTriggerSource = Params.m_strTriggerSource;
+            pcParamsBack.m_strWhiteBalanceAuto = Params.m_strWhiteBalanceAuto;
 						
 			frmConfig pcFrm = new frmConfig(this);
 			if(pcFrm.ShowDialog()== DialogResult.OK)
 			{
 	            // 修改了配置, 写入配置文件
-				Definer.StaticDefine.setCameraSetting(m_strID,CameraCaller.Params.toString());
+				Definer.StaticDefine.setCameraSetting(m_strID,Params.toString());
 			}				
 			else
 			{
 	            // 未修改配置, 恢复之前值
-	            CameraCaller.Params.m_afGamma[0] = pcParamsBack.m_afGamma[0];
-	            CameraCaller.Params.m_afGamma[1] = pcParamsBack.m_afGamma[1];
-	            CameraCaller.Params.m_afGamma[2] = pcParamsBack.m_afGamma[2];
-	            CameraCaller.Params.m_afWhiteBalance[0] = pcParamsBack.m_afWhiteBalance[0];
-	            CameraCaller.Params.m_afWhiteBalance[1] = pcParamsBack.m_afWhiteBalance[1];
-	            CameraCaller.Params.m_afWhiteBalance[2] = pcParamsBack.m_afWhiteBalance[2];
-	            CameraCaller.Params.m_bTrigger = pcParamsBack.m_bTrigger;
-	            CameraCaller.Params.m_nExposureUs = pcParamsBack.m_nExposureUs;
-	            CameraCaller.Params.m_fGain = pcParamsBack.m_fGain;
-	            CameraCaller.Params.m_nTriggerDelayUs = pcParamsBack.m_nTriggerDelayUs;
-	            CameraCaller.Params.m_strPixFmt = pcParamsBack.m_strPixFmt;
-	            CameraCaller.Params.m_strTriggerSource = pcParamsBack.m_strTriggerSource;
-	            CameraCaller.Params.m_strWhiteBalanceAuto = pcParamsBack.m_strWhiteBalanceAuto;
+	            Params.m_afGamma[0] = pcParamsBack.m_afGamma[0];
+	            Params.m_afGamma[1] = pcParamsBack.m_afGamma[1];
+	            Params.m_afGamma[2] = pcParamsBack.m_afGamma[2];
+	            Params.m_afWhiteBalance[0] = pcParamsBack.m_afWhiteBalance[0];
+	            Params.m_afWhiteBalance[1] = pcParamsBack.m_afWhiteBalance[1];
+	            Params.m_afWhiteBalance[2] = pcParamsBack.m_afWhiteBalance[2];
+	            Params.m_bTrigger = pcParamsBack.m_bTrigger;
+	            Params.m_nExposureUs = pcParamsBack.m_nExposureUs;
+	            Params.m_fGain = pcParamsBack.m_fGain;
+	            Params.m_nTriggerDelayUs = pcParamsBack.m_nTriggerDelayUs;
+	            Params.m_strPixFmt = pcParamsBack.m_strPixFmt;
+	            Params.m_strTriggerSource = pcParamsBack.m_strTriggerSource;
+	            Params.m_strWhiteBalanceAuto = pcParamsBack.m_strWhiteBalanceAuto;
 	            
 	            // 将以前正确的配置参数写入相机
 	            storeParam();
@@ -535,7 +535,7 @@ namespace BaslerCameraCaller
         public override void saveSetting()
         {
             // Write settings to config file
-            Definer.StaticDefine.setCameraSetting(m_strID, CameraCaller.Params.toString());		
+            Definer.StaticDefine.setCameraSetting(m_strID, Params.toString());		
         }
 
         public override string[] getFormatSupported()
@@ -640,7 +640,7 @@ namespace BaslerCameraCaller
             {
                 if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "PixelFormat"))
                 {
-                    CameraCaller.Params.m_strPixFmt = Pylon.DeviceFeatureToString(m_pcDev, "PixelFormat");
+                    Params.m_strPixFmt = Pylon.DeviceFeatureToString(m_pcDev, "PixelFormat");
                 }
             }
             catch (Exception )
@@ -654,14 +654,14 @@ namespace BaslerCameraCaller
             {
                 if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "BalanceWhiteAuto"))
                 {
-                    CameraCaller.Params.m_strWhiteBalanceAuto = Pylon.DeviceFeatureToString(m_pcDev, "BalanceWhiteAuto");
+                    Params.m_strWhiteBalanceAuto = Pylon.DeviceFeatureToString(m_pcDev, "BalanceWhiteAuto");
                 }
             }
             catch (Exception )
             {
 
             }
-            if (CameraCaller.Params.m_strWhiteBalanceAuto.Length == 0)
+            if (Params.m_strWhiteBalanceAuto.Length == 0)
             {
                 bWhiteBalanceEnabled = false;
             }
@@ -691,7 +691,7 @@ namespace BaslerCameraCaller
                                             double dblRange = dblMax - dblMin;
                                             double dblValue = Pylon.DeviceGetIntegerFeature(m_pcDev, "BalanceRatio");
                                             float percentage = (float)((dblValue - dblMin) / dblRange);
-                                            CameraCaller.Params.m_afWhiteBalance[i] = (10.0f * percentage);
+                                            Params.m_afWhiteBalance[i] = (10.0f * percentage);
                                         }
                                         break;
                                     case EGenApiNodeType.FloatNode:
@@ -701,7 +701,7 @@ namespace BaslerCameraCaller
                                             double dblRange = dblMax - dblMin;
                                             double dblValue = Pylon.DeviceGetFloatFeature(m_pcDev, "BalanceRatio");
                                             float percentage = (float)((dblValue - dblMin) / dblRange);
-                                            CameraCaller.Params.m_afWhiteBalance[i] = (10.0f * percentage);
+                                            Params.m_afWhiteBalance[i] = (10.0f * percentage);
                                         }
                                         break;
                                     default:
@@ -720,7 +720,7 @@ namespace BaslerCameraCaller
                                             double dblRange = dblMax - dblMin;
                                             double dblValue = Pylon.DeviceGetIntegerFeature(m_pcDev, "BalanceRatioAbs");
                                             float percentage = (float)((dblValue - dblMin) / dblRange);
-                                            CameraCaller.Params.m_afWhiteBalance[i] = (10.0f * percentage);
+                                            Params.m_afWhiteBalance[i] = (10.0f * percentage);
                                         }
                                         break;
                                     case EGenApiNodeType.FloatNode:
@@ -730,7 +730,7 @@ namespace BaslerCameraCaller
                                             double dblRange = dblMax - dblMin;
                                             double dblValue = Pylon.DeviceGetFloatFeature(m_pcDev, "BalanceRatioAbs");
                                             float percentage = (float)((dblValue - dblMin) / dblRange);
-                                            CameraCaller.Params.m_afWhiteBalance[i] = (10.0f * percentage);
+                                            Params.m_afWhiteBalance[i] = (10.0f * percentage);
                                         }
                                         break;
                                     default:
@@ -754,12 +754,12 @@ namespace BaslerCameraCaller
 
                         case EGenApiNodeType.IntegerNode:
                             {
-                                CameraCaller.Params.m_afGamma[0] = Pylon.DeviceGetIntegerFeature(m_pcDev, "Gamma");
+                                Params.m_afGamma[0] = Pylon.DeviceGetIntegerFeature(m_pcDev, "Gamma");
                             }
                             break;
                         case EGenApiNodeType.FloatNode:
                             {
-                                CameraCaller.Params.m_afGamma[0] = (float)Pylon.DeviceGetFloatFeature(m_pcDev, "Gamma");
+                                Params.m_afGamma[0] = (float)Pylon.DeviceGetFloatFeature(m_pcDev, "Gamma");
                             }
                             break;
                         default:
@@ -774,12 +774,12 @@ namespace BaslerCameraCaller
 
                         case EGenApiNodeType.IntegerNode:
                             {
-                                CameraCaller.Params.m_afGamma[0] = Pylon.DeviceGetIntegerFeature(m_pcDev, "GammaAbs");
+                                Params.m_afGamma[0] = Pylon.DeviceGetIntegerFeature(m_pcDev, "GammaAbs");
                             }
                             break;
                         case EGenApiNodeType.FloatNode:
                             {
-                                CameraCaller.Params.m_afGamma[0] = (float)Pylon.DeviceGetFloatFeature(m_pcDev, "GammaAbs");
+                                Params.m_afGamma[0] = (float)Pylon.DeviceGetFloatFeature(m_pcDev, "GammaAbs");
                             }
                             break;
                         default:
@@ -800,11 +800,11 @@ namespace BaslerCameraCaller
                 {
                     if (Pylon.DeviceFeatureToString(m_pcDev, "TriggerMode").CompareTo("On") == 0)
                     {
-                        CameraCaller.Params.m_bTrigger = true;
+                        Params.m_bTrigger = true;
                     }
                     else
                     {
-                        CameraCaller.Params.m_bTrigger = false;
+                        Params.m_bTrigger = false;
                     }
                 }
             }
@@ -817,7 +817,7 @@ namespace BaslerCameraCaller
             {
                 if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "TriggerSource"))
                 {
-                    CameraCaller.Params.m_strTriggerSource = Pylon.DeviceFeatureToString(m_pcDev, "TriggerSource");
+                    Params.m_strTriggerSource = Pylon.DeviceFeatureToString(m_pcDev, "TriggerSource");
                 }
             }
             catch (Exception )
@@ -836,12 +836,12 @@ namespace BaslerCameraCaller
 
                         case EGenApiNodeType.IntegerNode:
                             {
-                                CameraCaller.Params.m_nTriggerDelayUs = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "TriggerDelay");
+                                Params.m_nTriggerDelayUs = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "TriggerDelay");
                             }
                             break;
                         case EGenApiNodeType.FloatNode:
                             {
-                                CameraCaller.Params.m_nTriggerDelayUs = (int)Pylon.DeviceGetFloatFeature(m_pcDev, "TriggerDelay");
+                                Params.m_nTriggerDelayUs = (int)Pylon.DeviceGetFloatFeature(m_pcDev, "TriggerDelay");
                             }
                             break;
                         default:
@@ -856,12 +856,12 @@ namespace BaslerCameraCaller
 
                         case EGenApiNodeType.IntegerNode:
                             {
-                                CameraCaller.Params.m_nTriggerDelayUs = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "TriggerDelayAbs");
+                                Params.m_nTriggerDelayUs = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "TriggerDelayAbs");
                             }
                             break;
                         case EGenApiNodeType.FloatNode:
                             {
-                                CameraCaller.Params.m_nTriggerDelayUs = (int)Pylon.DeviceGetFloatFeature(m_pcDev, "TriggerDelayAbs");
+                                Params.m_nTriggerDelayUs = (int)Pylon.DeviceGetFloatFeature(m_pcDev, "TriggerDelayAbs");
                             }
                             break;
                         default:
@@ -885,12 +885,12 @@ namespace BaslerCameraCaller
 
                         case EGenApiNodeType.IntegerNode:
                             {
-                                CameraCaller.Params.m_fGain = Pylon.DeviceGetIntegerFeature(m_pcDev, "Gain");
+                                Params.m_fGain = Pylon.DeviceGetIntegerFeature(m_pcDev, "Gain");
                             }
                             break;
                         case EGenApiNodeType.FloatNode:
                             {
-                                CameraCaller.Params.m_fGain = (float)Pylon.DeviceGetFloatFeature(m_pcDev, "Gain");
+                                Params.m_fGain = (float)Pylon.DeviceGetFloatFeature(m_pcDev, "Gain");
                             }
                             break;
                         default:
@@ -905,12 +905,12 @@ namespace BaslerCameraCaller
 
                         case EGenApiNodeType.IntegerNode:
                             {
-                                CameraCaller.Params.m_fGain = Pylon.DeviceGetIntegerFeature(m_pcDev, "GainRaw");
+                                Params.m_fGain = Pylon.DeviceGetIntegerFeature(m_pcDev, "GainRaw");
                             }
                             break;
                         case EGenApiNodeType.FloatNode:
                             {
-                                CameraCaller.Params.m_fGain = (float)Pylon.DeviceGetFloatFeature(m_pcDev, "GainRaw");
+                                Params.m_fGain = (float)Pylon.DeviceGetFloatFeature(m_pcDev, "GainRaw");
                             }
                             break;
                         default:
@@ -934,12 +934,12 @@ namespace BaslerCameraCaller
 
                         case EGenApiNodeType.IntegerNode:
                             {
-                                CameraCaller.Params.m_nExposureUs = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "ExposureTime");
+                                Params.m_nExposureUs = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "ExposureTime");
                             }
                             break;
                         case EGenApiNodeType.FloatNode:
                             {
-                                CameraCaller.Params.m_nExposureUs = (int)Pylon.DeviceGetFloatFeature(m_pcDev, "ExposureTime");
+                                Params.m_nExposureUs = (int)Pylon.DeviceGetFloatFeature(m_pcDev, "ExposureTime");
                             }
                             break;
                         default:
@@ -954,12 +954,12 @@ namespace BaslerCameraCaller
 
                         case EGenApiNodeType.IntegerNode:
                             {
-                                CameraCaller.Params.m_nExposureUs = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "ExposureTimeAbs");
+                                Params.m_nExposureUs = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "ExposureTimeAbs");
                             }
                             break;
                         case EGenApiNodeType.FloatNode:
                             {
-                                CameraCaller.Params.m_nExposureUs = (int)Pylon.DeviceGetFloatFeature(m_pcDev, "ExposureTimeAbs");
+                                Params.m_nExposureUs = (int)Pylon.DeviceGetFloatFeature(m_pcDev, "ExposureTimeAbs");
                             }
                             break;
                         default:
@@ -975,12 +975,12 @@ namespace BaslerCameraCaller
             // 图像格式
             try
             {
-                CameraCaller.Params.m_pcROI.X = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "OffsetX");
-                CameraCaller.Params.m_pcROI.Y = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "OffsetY");
-                CameraCaller.Params.m_pcROI.Width = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "Width");
-                CameraCaller.Params.m_pcROI.Height = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "Height");
-                m_nWidth = (uint)CameraCaller.Params.m_pcROI.Width;
-                m_nHeight = (uint)CameraCaller.Params.m_pcROI.Height;
+                Params.m_pcROI.X = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "OffsetX");
+                Params.m_pcROI.Y = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "OffsetY");
+                Params.m_pcROI.Width = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "Width");
+                Params.m_pcROI.Height = (int)Pylon.DeviceGetIntegerFeature(m_pcDev, "Height");
+                m_nWidth = (uint)Params.m_pcROI.Width;
+                m_nHeight = (uint)Params.m_pcROI.Height;
             }
             catch (Exception )
             {
@@ -996,7 +996,7 @@ namespace BaslerCameraCaller
             {
                 if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "PixelFormat"))
                 {
-                    Pylon.DeviceFeatureFromString(m_pcDev, "PixelFormat", CameraCaller.Params.m_strPixFmt);
+                    Pylon.DeviceFeatureFromString(m_pcDev, "PixelFormat", Params.m_strPixFmt);
                 }
             }
             catch (Exception )
@@ -1005,21 +1005,21 @@ namespace BaslerCameraCaller
             }
 
             // 白平衡
-            if (CameraCaller.Params.m_strWhiteBalanceAuto.Length > 0)
+            if (Params.m_strWhiteBalanceAuto.Length > 0)
             {
                 bool bWhiteBalanceEnabled = true;
                 try
                 {
                     if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "BalanceWhiteAuto"))
                     {
-                        Pylon.DeviceFeatureFromString(m_pcDev, "BalanceWhiteAuto", CameraCaller.Params.m_strWhiteBalanceAuto);
+                        Pylon.DeviceFeatureFromString(m_pcDev, "BalanceWhiteAuto", Params.m_strWhiteBalanceAuto);
                     }
                 }
                 catch (Exception )
                 {
 
                 }
-                if (CameraCaller.Params.m_strWhiteBalanceAuto.CompareTo("Off") == 0) 
+                if (Params.m_strWhiteBalanceAuto.CompareTo("Off") == 0) 
                 {
                     bWhiteBalanceEnabled = false;
                 }
@@ -1043,7 +1043,7 @@ namespace BaslerCameraCaller
                                                 double dblMin = Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "BalanceRatioAbs");
                                                 double dblMax = Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "BalanceRatioAbs");
                                                 double dblRange = dblMax - dblMin;
-                                                double bblValue = (double)(CameraCaller.Params.m_afWhiteBalance[i] / 10.0f); 
+                                                double bblValue = (double)(Params.m_afWhiteBalance[i] / 10.0f); 
                                                 double dblBalanceValue = bblValue * dblRange + dblMin;
                                                 Pylon.DeviceSetIntegerFeature(m_pcDev, "BalanceRatioAbs", (long)dblBalanceValue);
                                             }
@@ -1053,7 +1053,7 @@ namespace BaslerCameraCaller
                                                 double dblMin = Pylon.DeviceGetFloatFeatureMin(m_pcDev, "BalanceRatioAbs");
                                                 double dblMax = Pylon.DeviceGetFloatFeatureMax(m_pcDev, "BalanceRatioAbs");
                                                 double dblRange = dblMax - dblMin;
-                                                double dblValue = (double)(CameraCaller.Params.m_afWhiteBalance[i] / 10.0f); 
+                                                double dblValue = (double)(Params.m_afWhiteBalance[i] / 10.0f); 
                                                 double dblBalanceValue = dblValue * dblRange + dblMin;
                                                 Pylon.DeviceSetFloatFeature(m_pcDev, "BalanceRatioAbs", dblBalanceValue);
                                             }
@@ -1073,7 +1073,7 @@ namespace BaslerCameraCaller
                                                 double dblMin = Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "BalanceRatio");
                                                 double dblMax = Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "BalanceRatio");
                                                 double dblRange = dblMax - dblMin;
-                                                double dblValue = (double)(CameraCaller.Params.m_afWhiteBalance[i] / 10.0f); 
+                                                double dblValue = (double)(Params.m_afWhiteBalance[i] / 10.0f); 
                                                 double dblBalanceValue = dblValue * dblRange + dblMin;
                                                 Pylon.DeviceSetIntegerFeature(m_pcDev, "BalanceRatio", (long)dblBalanceValue);
                                             }
@@ -1083,7 +1083,7 @@ namespace BaslerCameraCaller
                                                 double dblMin = Pylon.DeviceGetFloatFeatureMin(m_pcDev, "BalanceRatio");
                                                 double dblMax = Pylon.DeviceGetFloatFeatureMax(m_pcDev, "BalanceRatio");
                                                 double dblRange = dblMax - dblMin;
-                                                double dblValue = (double)(CameraCaller.Params.m_afWhiteBalance[i] / 10.0f); 
+                                                double dblValue = (double)(Params.m_afWhiteBalance[i] / 10.0f); 
                                                 double dblBalanceValue = dblValue * dblRange + dblMin;
                                                 Pylon.DeviceSetFloatFeature(m_pcDev, "BalanceRatio", dblBalanceValue);
                                             }
@@ -1101,7 +1101,7 @@ namespace BaslerCameraCaller
             }
             
             // Gamma	
-            if (Math.Abs(CameraCaller.Params.m_afGamma[0] - 1.0f) < 0.01f)
+            if (Math.Abs(Params.m_afGamma[0] - 1.0f) < 0.01f)
             {
                 try
                 {
@@ -1132,7 +1132,7 @@ namespace BaslerCameraCaller
                                 {
                                     double dbGammaMin = Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "Gamma");
                                     double dbGammaMax = Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "Gamma");
-                                    double dbSettingGamma = CameraCaller.Params.m_afGamma[0];
+                                    double dbSettingGamma = Params.m_afGamma[0];
                                     if (dbSettingGamma < dbGammaMin)
                                     { dbSettingGamma = dbGammaMin; }
                                     if (dbSettingGamma > dbGammaMax)
@@ -1144,7 +1144,7 @@ namespace BaslerCameraCaller
                                 {
                                     double dbGammaMin = Pylon.DeviceGetFloatFeatureMin(m_pcDev, "Gamma");
                                     double dbGammaMax = Pylon.DeviceGetFloatFeatureMax(m_pcDev, "Gamma");
-                                    double dbSettingGamma = CameraCaller.Params.m_afGamma[0];
+                                    double dbSettingGamma = Params.m_afGamma[0];
                                     if (dbSettingGamma < dbGammaMin)
                                     { dbSettingGamma = dbGammaMin; }
                                     if (dbSettingGamma > dbGammaMax)
@@ -1165,7 +1165,7 @@ namespace BaslerCameraCaller
                                 {
                                     double dbGammaMin = Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "GammaAbs");
                                     double dbGammaMax = Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "GammaAbs");
-                                    double dbSettingGamma = CameraCaller.Params.m_afGamma[0];
+                                    double dbSettingGamma = Params.m_afGamma[0];
                                     if (dbSettingGamma < dbGammaMin)
                                     { dbSettingGamma = dbGammaMin; }
                                     if (dbSettingGamma > dbGammaMax)
@@ -1177,7 +1177,7 @@ namespace BaslerCameraCaller
                                 {
                                     double dbGammaMin = Pylon.DeviceGetFloatFeatureMin(m_pcDev, "GammaAbs");
                                     double dbGammaMax = Pylon.DeviceGetFloatFeatureMax(m_pcDev, "GammaAbs");
-                                    double dbSettingGamma = CameraCaller.Params.m_afGamma[0];
+                                    double dbSettingGamma = Params.m_afGamma[0];
                                     if (dbSettingGamma < dbGammaMin)
                                     { dbSettingGamma = dbGammaMin; }
                                     if (dbSettingGamma > dbGammaMax)
@@ -1199,7 +1199,7 @@ namespace BaslerCameraCaller
             // 触发模式
             try
             {
-                if (CameraCaller.Params.m_bTrigger)
+                if (Params.m_bTrigger)
                 {
                     if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "AcquisitionMode"))
                     {
@@ -1221,7 +1221,7 @@ namespace BaslerCameraCaller
 
             try
             {
-                if (CameraCaller.Params.m_bTrigger)
+                if (Params.m_bTrigger)
                 {
                     if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "TriggerMode"))
                     {
@@ -1244,9 +1244,9 @@ namespace BaslerCameraCaller
             // 触发源
             try
             {
-                if (CameraCaller.Params.m_bTrigger)
+                if (Params.m_bTrigger)
                 {
-                    Pylon.DeviceFeatureFromString(m_pcDev, "TriggerSource", CameraCaller.Params.m_strTriggerSource);
+                    Pylon.DeviceFeatureFromString(m_pcDev, "TriggerSource", Params.m_strTriggerSource);
                 }
             }
             catch (Exception )
@@ -1257,7 +1257,7 @@ namespace BaslerCameraCaller
             // 触发延迟
             try
             {
-                if (CameraCaller.Params.m_bTrigger)
+                if (Params.m_bTrigger)
                 {
                     if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "TriggerDelay"))
                     {
@@ -1268,30 +1268,30 @@ namespace BaslerCameraCaller
                                 {
                                     int nMinDelayUs = (int)Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "TriggerDelay");
                                     int nMaxDelayUs = (int)Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "TriggerDelay");
-                                    if (CameraCaller.Params.m_nTriggerDelayUs < nMinDelayUs)
+                                    if (Params.m_nTriggerDelayUs < nMinDelayUs)
                                     {
-                                        CameraCaller.Params.m_nTriggerDelayUs = nMinDelayUs;
+                                        Params.m_nTriggerDelayUs = nMinDelayUs;
                                     }
-                                    if (CameraCaller.Params.m_nTriggerDelayUs > nMaxDelayUs)
+                                    if (Params.m_nTriggerDelayUs > nMaxDelayUs)
                                     {
-                                        CameraCaller.Params.m_nTriggerDelayUs = nMaxDelayUs;
+                                        Params.m_nTriggerDelayUs = nMaxDelayUs;
                                     }
-                                    Pylon.DeviceSetIntegerFeature(m_pcDev, "TriggerDelay", CameraCaller.Params.m_nTriggerDelayUs);
+                                    Pylon.DeviceSetIntegerFeature(m_pcDev, "TriggerDelay", Params.m_nTriggerDelayUs);
                                 }
                                 break;
                             case EGenApiNodeType.FloatNode:
                                 {
                                     int nMinDelayUs = (int)Pylon.DeviceGetFloatFeatureMin(m_pcDev, "TriggerDelay");
                                     int nMaxDelayUs = (int)Pylon.DeviceGetFloatFeatureMax(m_pcDev, "TriggerDelay");
-                                    if (CameraCaller.Params.m_nTriggerDelayUs < nMinDelayUs)
+                                    if (Params.m_nTriggerDelayUs < nMinDelayUs)
                                     {
-                                        CameraCaller.Params.m_nTriggerDelayUs = nMinDelayUs;
+                                        Params.m_nTriggerDelayUs = nMinDelayUs;
                                     }
-                                    if (CameraCaller.Params.m_nTriggerDelayUs > nMaxDelayUs)
+                                    if (Params.m_nTriggerDelayUs > nMaxDelayUs)
                                     {
-                                        CameraCaller.Params.m_nTriggerDelayUs = nMaxDelayUs;
+                                        Params.m_nTriggerDelayUs = nMaxDelayUs;
                                     }
-                                    Pylon.DeviceSetFloatFeature(m_pcDev, "TriggerDelay", CameraCaller.Params.m_nTriggerDelayUs);
+                                    Pylon.DeviceSetFloatFeature(m_pcDev, "TriggerDelay", Params.m_nTriggerDelayUs);
                                 }
                                 break;
                             default:
@@ -1307,30 +1307,30 @@ namespace BaslerCameraCaller
                                 {
                                     int nMinDelayUs = (int)Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "TriggerDelayAbs");
                                     int nMaxDelayUs = (int)Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "TriggerDelayAbs");
-                                    if (CameraCaller.Params.m_nTriggerDelayUs < nMinDelayUs)
+                                    if (Params.m_nTriggerDelayUs < nMinDelayUs)
                                     {
-                                        CameraCaller.Params.m_nTriggerDelayUs = nMinDelayUs;
+                                        Params.m_nTriggerDelayUs = nMinDelayUs;
                                     }
-                                    if (CameraCaller.Params.m_nTriggerDelayUs > nMaxDelayUs)
+                                    if (Params.m_nTriggerDelayUs > nMaxDelayUs)
                                     {
-                                        CameraCaller.Params.m_nTriggerDelayUs = nMaxDelayUs;
+                                        Params.m_nTriggerDelayUs = nMaxDelayUs;
                                     }
-                                    Pylon.DeviceSetIntegerFeature(m_pcDev, "TriggerDelayAbs", CameraCaller.Params.m_nTriggerDelayUs);
+                                    Pylon.DeviceSetIntegerFeature(m_pcDev, "TriggerDelayAbs", Params.m_nTriggerDelayUs);
                                 }
                                 break;
                             case EGenApiNodeType.FloatNode:
                                 {
                                     int nMinDelayUs = (int)Pylon.DeviceGetFloatFeatureMin(m_pcDev, "TriggerDelayAbs");
                                     int nMaxDelayUs = (int)Pylon.DeviceGetFloatFeatureMax(m_pcDev, "TriggerDelayAbs");
-                                    if (CameraCaller.Params.m_nTriggerDelayUs < nMinDelayUs)
+                                    if (Params.m_nTriggerDelayUs < nMinDelayUs)
                                     {
-                                        CameraCaller.Params.m_nTriggerDelayUs = nMinDelayUs;
+                                        Params.m_nTriggerDelayUs = nMinDelayUs;
                                     }
-                                    if (CameraCaller.Params.m_nTriggerDelayUs > nMaxDelayUs)
+                                    if (Params.m_nTriggerDelayUs > nMaxDelayUs)
                                     {
-                                        CameraCaller.Params.m_nTriggerDelayUs = nMaxDelayUs;
+                                        Params.m_nTriggerDelayUs = nMaxDelayUs;
                                     }
-                                    Pylon.DeviceSetFloatFeature(m_pcDev, "TriggerDelayAbs", CameraCaller.Params.m_nTriggerDelayUs);
+                                    Pylon.DeviceSetFloatFeature(m_pcDev, "TriggerDelayAbs", Params.m_nTriggerDelayUs);
                                 }
                                 break;
                             default:
@@ -1356,7 +1356,7 @@ namespace BaslerCameraCaller
                             {
                                 double dbGainMin = Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "Gain");
                                 double dbGainMax = Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "Gain");
-                                double dbSettingGain = CameraCaller.Params.m_fGain;
+                                double dbSettingGain = Params.m_fGain;
                                 if (dbSettingGain < dbGainMin)
                                 { dbSettingGain = dbGainMin; }
                                 if (dbSettingGain > dbGainMax)
@@ -1368,7 +1368,7 @@ namespace BaslerCameraCaller
                             {
                                 double dbGainMin = Pylon.DeviceGetFloatFeatureMin(m_pcDev, "Gain");
                                 double dbGainMax = Pylon.DeviceGetFloatFeatureMax(m_pcDev, "Gain");
-                                double dbSettingGain = CameraCaller.Params.m_fGain;
+                                double dbSettingGain = Params.m_fGain;
                                 if (dbSettingGain < dbGainMin)
                                 { dbSettingGain = dbGainMin; }
                                 if (dbSettingGain > dbGainMax)
@@ -1389,7 +1389,7 @@ namespace BaslerCameraCaller
                             {
                                 double dbGainMin = Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "GainRaw");
                                 double dbGainMax = Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "GainRaw");
-                                double dbSettingGain = CameraCaller.Params.m_fGain;
+                                double dbSettingGain = Params.m_fGain;
                                 if (dbSettingGain < dbGainMin)
                                 { dbSettingGain = dbGainMin; }
                                 if (dbSettingGain > dbGainMax)
@@ -1401,7 +1401,7 @@ namespace BaslerCameraCaller
                             {
                                 double dbGainMin = Pylon.DeviceGetFloatFeatureMin(m_pcDev, "GainRaw");
                                 double dbGainMax = Pylon.DeviceGetFloatFeatureMax(m_pcDev, "GainRaw");
-                                double dbSettingGain = CameraCaller.Params.m_fGain;
+                                double dbSettingGain = Params.m_fGain;
                                 if (dbSettingGain < dbGainMin)
                                 { dbSettingGain = dbGainMin; }
                                 if (dbSettingGain > dbGainMax)
@@ -1432,22 +1432,22 @@ namespace BaslerCameraCaller
                             {
                                 double dbExposureMin = Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "ExposureTime");
                                 double dbExposureMax = Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "ExposureTime");
-                                if (CameraCaller.Params.m_nExposureUs < dbExposureMin)
-                                { CameraCaller.Params.m_nExposureUs = (int)dbExposureMin; }
-                                if (CameraCaller.Params.m_nExposureUs > dbExposureMax)
-                                { CameraCaller.Params.m_nExposureUs = (int)dbExposureMax; }
-                                Pylon.DeviceSetIntegerFeature(m_pcDev, "ExposureTime", CameraCaller.Params.m_nExposureUs);
+                                if (Params.m_nExposureUs < dbExposureMin)
+                                { Params.m_nExposureUs = (int)dbExposureMin; }
+                                if (Params.m_nExposureUs > dbExposureMax)
+                                { Params.m_nExposureUs = (int)dbExposureMax; }
+                                Pylon.DeviceSetIntegerFeature(m_pcDev, "ExposureTime", Params.m_nExposureUs);
                             }
                             break;
                         case EGenApiNodeType.FloatNode:
                             {
                                 double dbExposureMin = Pylon.DeviceGetFloatFeatureMin(m_pcDev, "ExposureTime");
                                 double dbExposureMax = Pylon.DeviceGetFloatFeatureMax(m_pcDev, "ExposureTime");
-                                if (CameraCaller.Params.m_nExposureUs < dbExposureMin)
-                                { CameraCaller.Params.m_nExposureUs = (int)dbExposureMin; }
-                                if (CameraCaller.Params.m_nExposureUs > dbExposureMax)
-                                { CameraCaller.Params.m_nExposureUs = (int)dbExposureMax; }
-                                Pylon.DeviceSetFloatFeature(m_pcDev, "ExposureTime", CameraCaller.Params.m_nExposureUs);
+                                if (Params.m_nExposureUs < dbExposureMin)
+                                { Params.m_nExposureUs = (int)dbExposureMin; }
+                                if (Params.m_nExposureUs > dbExposureMax)
+                                { Params.m_nExposureUs = (int)dbExposureMax; }
+                                Pylon.DeviceSetFloatFeature(m_pcDev, "ExposureTime", Params.m_nExposureUs);
                             }
                             break;
                         default:
@@ -1464,22 +1464,22 @@ namespace BaslerCameraCaller
                             {
                                 double dbExposureMin = Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "ExposureTimeAbs");
                                 double dbExposureMax = Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "ExposureTimeAbs");
-                                if (CameraCaller.Params.m_nExposureUs < dbExposureMin)
-                                { CameraCaller.Params.m_nExposureUs = (int)dbExposureMin; }
-                                if (CameraCaller.Params.m_nExposureUs > dbExposureMax)
-                                { CameraCaller.Params.m_nExposureUs = (int)dbExposureMax; }
-                                Pylon.DeviceSetIntegerFeature(m_pcDev, "ExposureTimeAbs", CameraCaller.Params.m_nExposureUs);
+                                if (Params.m_nExposureUs < dbExposureMin)
+                                { Params.m_nExposureUs = (int)dbExposureMin; }
+                                if (Params.m_nExposureUs > dbExposureMax)
+                                { Params.m_nExposureUs = (int)dbExposureMax; }
+                                Pylon.DeviceSetIntegerFeature(m_pcDev, "ExposureTimeAbs", Params.m_nExposureUs);
                             }
                             break;
                         case EGenApiNodeType.FloatNode:
                             {
                                 double dbExposureMin = Pylon.DeviceGetFloatFeatureMin(m_pcDev, "ExposureTimeAbs");
                                 double dbExposureMax = Pylon.DeviceGetFloatFeatureMax(m_pcDev, "ExposureTimeAbs");
-                                if (CameraCaller.Params.m_nExposureUs < dbExposureMin)
-                                { CameraCaller.Params.m_nExposureUs = (int)dbExposureMin; }
-                                if (CameraCaller.Params.m_nExposureUs > dbExposureMax)
-                                { CameraCaller.Params.m_nExposureUs = (int)dbExposureMax; }
-                                Pylon.DeviceSetFloatFeature(m_pcDev, "ExposureTimeAbs", CameraCaller.Params.m_nExposureUs);
+                                if (Params.m_nExposureUs < dbExposureMin)
+                                { Params.m_nExposureUs = (int)dbExposureMin; }
+                                if (Params.m_nExposureUs > dbExposureMax)
+                                { Params.m_nExposureUs = (int)dbExposureMax; }
+                                Pylon.DeviceSetFloatFeature(m_pcDev, "ExposureTimeAbs", Params.m_nExposureUs);
                             }
                             break;
                         default:
@@ -1506,62 +1506,62 @@ namespace BaslerCameraCaller
                     int nMaxWidth;
                     int nMinHeight;
                     int nMaxHeight;
-                    if (CameraCaller.Params.m_pcROI.Width <= 0 || CameraCaller.Params.m_pcROI.Height <= 0)
+                    if (Params.m_pcROI.Width <= 0 || Params.m_pcROI.Height <= 0)
                     {
-                        CameraCaller.Params.m_pcROI.X = (int)Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "OffsetX");
-                        CameraCaller.Params.m_pcROI.Y = (int)Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "OffsetY");
-                        Pylon.DeviceSetIntegerFeature(m_pcDev, "OffsetX", CameraCaller.Params.m_pcROI.X);
-                        Pylon.DeviceSetIntegerFeature(m_pcDev, "OffsetY", CameraCaller.Params.m_pcROI.Y);
-                        CameraCaller.Params.m_pcROI.Width = (int)Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "Width");
-                        CameraCaller.Params.m_pcROI.Height = (int)Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "Height");
+                        Params.m_pcROI.X = (int)Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "OffsetX");
+                        Params.m_pcROI.Y = (int)Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "OffsetY");
+                        Pylon.DeviceSetIntegerFeature(m_pcDev, "OffsetX", Params.m_pcROI.X);
+                        Pylon.DeviceSetIntegerFeature(m_pcDev, "OffsetY", Params.m_pcROI.Y);
+                        Params.m_pcROI.Width = (int)Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "Width");
+                        Params.m_pcROI.Height = (int)Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "Height");
                         int nInc = (int)Pylon.DeviceGetIntegerFeatureInc(m_pcDev, "Width");
-                        while ((CameraCaller.Params.m_pcROI.Width >> 2 << 2) != CameraCaller.Params.m_pcROI.Width || 
-                            (CameraCaller.Params.m_pcROI.Width / nInc * nInc) != CameraCaller.Params.m_pcROI.Width)
+                        while ((Params.m_pcROI.Width >> 2 << 2) != Params.m_pcROI.Width || 
+                            (Params.m_pcROI.Width / nInc * nInc) != Params.m_pcROI.Width)
                         {
-                            CameraCaller.Params.m_pcROI.Width--;
+                            Params.m_pcROI.Width--;
                         }
-                        Pylon.DeviceSetIntegerFeature(m_pcDev, "Width", CameraCaller.Params.m_pcROI.Width);
-                        Pylon.DeviceSetIntegerFeature(m_pcDev, "Height", CameraCaller.Params.m_pcROI.Height);
+                        Pylon.DeviceSetIntegerFeature(m_pcDev, "Width", Params.m_pcROI.Width);
+                        Pylon.DeviceSetIntegerFeature(m_pcDev, "Height", Params.m_pcROI.Height);
                     }
                     else
                     {
-                        CameraCaller.Params.m_pcROI.Width = (CameraCaller.Params.m_pcROI.Width >> 2 << 2);
+                        Params.m_pcROI.Width = (Params.m_pcROI.Width >> 2 << 2);
                         nMinWidth = (int)Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "Width");
                         nMaxWidth = (int)Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "Width");
-                        if (CameraCaller.Params.m_pcROI.Width < nMinWidth) { CameraCaller.Params.m_pcROI.Width = nMinWidth; }
-                        if (CameraCaller.Params.m_pcROI.Width > nMaxWidth) { CameraCaller.Params.m_pcROI.Width = nMaxWidth; }
+                        if (Params.m_pcROI.Width < nMinWidth) { Params.m_pcROI.Width = nMinWidth; }
+                        if (Params.m_pcROI.Width > nMaxWidth) { Params.m_pcROI.Width = nMaxWidth; }
                         int nInc = (int)Pylon.DeviceGetIntegerFeatureInc(m_pcDev, "Width");
-                        while ((CameraCaller.Params.m_pcROI.Width >> 2 << 2) != CameraCaller.Params.m_pcROI.Width ||
-                            (CameraCaller.Params.m_pcROI.Width / nInc * nInc) != CameraCaller.Params.m_pcROI.Width)
+                        while ((Params.m_pcROI.Width >> 2 << 2) != Params.m_pcROI.Width ||
+                            (Params.m_pcROI.Width / nInc * nInc) != Params.m_pcROI.Width)
                         {
-                            CameraCaller.Params.m_pcROI.Width--;
+                            Params.m_pcROI.Width--;
                         }
-                        Pylon.DeviceSetIntegerFeature(m_pcDev, "Width", CameraCaller.Params.m_pcROI.Width);
+                        Pylon.DeviceSetIntegerFeature(m_pcDev, "Width", Params.m_pcROI.Width);
                         nMinHeight = (int)Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "Height");
                         nMaxHeight = (int)Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "Height");
-                        if (CameraCaller.Params.m_pcROI.Height < nMinHeight) { CameraCaller.Params.m_pcROI.Height = nMinHeight; }
-                        if (CameraCaller.Params.m_pcROI.Height > nMaxHeight) { CameraCaller.Params.m_pcROI.Height = nMaxHeight; }
+                        if (Params.m_pcROI.Height < nMinHeight) { Params.m_pcROI.Height = nMinHeight; }
+                        if (Params.m_pcROI.Height > nMaxHeight) { Params.m_pcROI.Height = nMaxHeight; }
                         nInc = (int)Pylon.DeviceGetIntegerFeatureInc(m_pcDev, "Height");
-                        while ((CameraCaller.Params.m_pcROI.Height / nInc * nInc) != CameraCaller.Params.m_pcROI.Height)
+                        while ((Params.m_pcROI.Height / nInc * nInc) != Params.m_pcROI.Height)
                         {
-                            CameraCaller.Params.m_pcROI.Height--;
+                            Params.m_pcROI.Height--;
                         }
-                        Pylon.DeviceSetIntegerFeature(m_pcDev, "Height", CameraCaller.Params.m_pcROI.Height);
+                        Pylon.DeviceSetIntegerFeature(m_pcDev, "Height", Params.m_pcROI.Height);
                         nInc = (int)Pylon.DeviceGetIntegerFeatureInc(m_pcDev, "OffsetX");
-                        while ((CameraCaller.Params.m_pcROI.X / nInc * nInc) != CameraCaller.Params.m_pcROI.X)
+                        while ((Params.m_pcROI.X / nInc * nInc) != Params.m_pcROI.X)
                         {
-                            CameraCaller.Params.m_pcROI.X--;
+                            Params.m_pcROI.X--;
                         }
-                        Pylon.DeviceSetIntegerFeature(m_pcDev, "OffsetX", CameraCaller.Params.m_pcROI.X);
+                        Pylon.DeviceSetIntegerFeature(m_pcDev, "OffsetX", Params.m_pcROI.X);
                         nInc = (int)Pylon.DeviceGetIntegerFeatureInc(m_pcDev, "OffsetY");
-                        while ((CameraCaller.Params.m_pcROI.Y / nInc * nInc) != CameraCaller.Params.m_pcROI.Y)
+                        while ((Params.m_pcROI.Y / nInc * nInc) != Params.m_pcROI.Y)
                         {
-                            CameraCaller.Params.m_pcROI.Y--;
+                            Params.m_pcROI.Y--;
                         }
-                        Pylon.DeviceSetIntegerFeature(m_pcDev, "OffsetY", CameraCaller.Params.m_pcROI.Y);
+                        Pylon.DeviceSetIntegerFeature(m_pcDev, "OffsetY", Params.m_pcROI.Y);
                     }
-                    m_nWidth = (uint)CameraCaller.Params.m_pcROI.Width;
-                    m_nHeight = (uint)CameraCaller.Params.m_pcROI.Height;
+                    m_nWidth = (uint)Params.m_pcROI.Width;
+                    m_nHeight = (uint)Params.m_pcROI.Height;
                 }
             }
             catch (Exception ) { }
