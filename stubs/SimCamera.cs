@@ -178,8 +178,31 @@ namespace StubSimulation
             }
         }
 
+        // Auto white balance: the ratios that bring the mean colour of the scene in the ROI to grey,
+        // kept within the SDK's range of ratios.
+        public void BalanceToGrey(double dMin, double dMax)
+        {
+            double[] adSum = new double[3];
+            double[] adRGB = new double[3];
+            for (int y = OffsetY; y < OffsetY + Height; y += 4)
+            {
+                for (int x = OffsetX; x < OffsetX + Width; x += 4)
+                {
+                    SceneColor(x, y, 0, SensorWidth, SensorHeight, adRGB);
+                    for (int c = 0; c < 3; c++)
+                    {
+                        adSum[c] += adRGB[c];
+                    }
+                }
+            }
+            for (int c = 0; c < 3; c++)
+            {
+                Balance[c] = Math.Max(dMin, Math.Min(dMax, adSum[1] / adSum[c]));
+            }
+        }
+
         // The scene's colour (R, G, B, before exposure, gain, balance and gamma) at a sensor position.
-        public static void SceneColor(int nX, int nY, long nFrame, int nSensorWidth, int nSensorHeight, double[] adRGB)
+        private static void SceneColor(int nX, int nY, long nFrame, int nSensorWidth, int nSensorHeight, double[] adRGB)
         {
             int nMarkX = (int)(nFrame * 16 % nSensorWidth);
             if (nY >= nSensorHeight - 32 && nX >= nMarkX && nX < nMarkX + 32)

@@ -462,23 +462,7 @@ namespace MvCamCtrl.NET
             if (strKey == "BalanceWhiteAuto" && nValue != (uint)MV_CAM_BALANCEWHITE_AUTO.MV_BALANCEWHITE_AUTO_OFF)
             {
                 // balance the mean colour of the scene in the ROI to grey; "Once" returns to Off when done
-                SimCamera c = m_pcDev.m_pcCam;
-                double[] adSum = new double[3], adRGB = new double[3];
-                for (int y = c.OffsetY; y < c.OffsetY + c.Height; y += 4)
-                {
-                    for (int x = c.OffsetX; x < c.OffsetX + c.Width; x += 4)
-                    {
-                        SimCamera.SceneColor(x, y, 0, c.SensorWidth, c.SensorHeight, adRGB);
-                        for (int i = 0; i < 3; i++)
-                        {
-                            adSum[i] += adRGB[i];
-                        }
-                    }
-                }
-                for (int i = 0; i < 3; i++)
-                {
-                    c.Balance[i] = Math.Min(4, adSum[1] / adSum[i]);
-                }
+                m_pcDev.m_pcCam.BalanceToGrey(0, 4);
                 if (nValue == (uint)MV_CAM_BALANCEWHITE_AUTO.MV_BALANCEWHITE_AUTO_ONCE)
                 {
                     nValue = (uint)MV_CAM_BALANCEWHITE_AUTO.MV_BALANCEWHITE_AUTO_OFF;

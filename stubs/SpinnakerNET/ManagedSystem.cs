@@ -104,23 +104,7 @@ namespace SpinnakerNET
             {
                 return;
             }
-            double[] adSum = new double[3];
-            double[] adRGB = new double[3];
-            for (int y = 0; y < m_pcSim.SensorHeight; y += 2)
-            {
-                for (int x = 0; x < m_pcSim.SensorWidth; x += 2)
-                {
-                    SimCamera.SceneColor(x, y, 0, m_pcSim.SensorWidth, m_pcSim.SensorHeight, adRGB);
-                    for (int c = 0; c < 3; c++)
-                    {
-                        adSum[c] += adRGB[c];
-                    }
-                }
-            }
-            for (int c = 0; c < 3; c++)
-            {
-                m_pcSim.Balance[c] = Math.Max(0.125, Math.Min(8, adSum[1] / adSum[c]));
-            }
+            m_pcSim.BalanceToGrey(0.125, 8);
         }
 
         public string GetUniqueID()

@@ -345,33 +345,11 @@ namespace ThridLibray
             }
             else if (strValue == "Once")
             {
-                BalanceOnce();
+                m_pcCam.BalanceToGrey(0, 10);
                 strValue = "Off";
             }
             m_dicEnums[strName] = strValue;
             return true;
-        }
-
-        // 一次白平衡: 使视野内 R、B 的平均值与 G 相同
-        private void BalanceOnce()
-        {
-            double[] adSum = new double[3];
-            double[] adRGB = new double[3];
-            for (int y = 0; y < m_pcCam.Height; y += 4)
-            {
-                for (int x = 0; x < m_pcCam.Width; x += 4)
-                {
-                    SimCamera.SceneColor(x + m_pcCam.OffsetX, y + m_pcCam.OffsetY, 0, m_pcCam.SensorWidth, m_pcCam.SensorHeight, adRGB);
-                    for (int c = 0; c < 3; c++)
-                    {
-                        adSum[c] += adRGB[c];
-                    }
-                }
-            }
-            for (int c = 0; c < 3; c++)
-            {
-                m_pcCam.Balance[c] = adSum[1] / adSum[c];
-            }
         }
 
         // {最小, 最大, 步长}; 宽高与偏移互相限制在传感器内
