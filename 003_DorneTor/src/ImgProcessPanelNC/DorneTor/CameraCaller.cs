@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ThridLibray;
 using Definer;
-using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Threading;
 
@@ -62,8 +61,6 @@ namespace DorneTor
         public uint TimeOutMS { get { return m_nTimeOutMS; } } //取图超时
 
         protected bool m_bRectify = false; //使能校正
-
-        private object m_pcLockerForFetch = new object();
 
         //取图回调
         private ImageArrived m_fnImageArrived = null;

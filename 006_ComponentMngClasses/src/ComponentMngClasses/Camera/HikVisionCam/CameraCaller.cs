@@ -63,8 +63,6 @@ namespace HikVisionCameraCaller
 
         protected bool m_bRectify = false; //使能校正
 
-        private object m_pcLockerForFetch = new object();
-
         //取图回调
         private ImageArrived m_fnImageArrived = null;
         //相机实例缓存
