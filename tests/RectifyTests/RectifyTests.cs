@@ -158,6 +158,28 @@ namespace RectifyTests
         }
 
         [Fact]
+        public void NewRectifyString_ReplacesTheGrid_CleanStopsCorrection()
+        {
+            Func<int, string> shiftBy = n => string.Format("<GridSize>10</GridSize><CenOff>5,5</CenOff>(0,0),({0},5);(20,0),({1},5);(0,10),({0},15);(20,10),({1},15)", 5 + n, 25 + n);
+            Func<Bitmap> ramp = () => render(40, 20, PixelFormat.Format8bppIndexed, (x, y) => new PointF((float)x, (float)y), 10, 5, 5, 2);
+            int nID, nStride;
+            Rectify pcRect = newRectify(out nID);
+            byte[] src = bytes(ramp(), out nStride);
+            foreach (int nShift in new[] { 0, 3 })
+            {
+                pcRect.setRectifyString(shiftBy(nShift));
+                Bitmap bmp = ramp();
+                Assert.True(pcRect.doRectify(bmp));
+                Assert.Equal(src[5 * nStride + 5 + nShift], bytes(bmp, out nStride)[5 * nStride + 5]);
+            }
+            pcRect.cleanRecifyString();
+            Assert.False(pcRect.HaveRectifyString);
+            Bitmap bmpClean = ramp();
+            Assert.False(pcRect.doRectify(bmpClean));
+            Assert.Equal(src, bytes(bmpClean, out nStride));
+        }
+
+        [Fact]
         public void ConfigWindow_FindsDotsAtCentres_AndItsStringStraightensTheGrid()
         {
             // 径向畸变: seen = c + d*(1+k|d|^2), c = (100,100), 点距 20

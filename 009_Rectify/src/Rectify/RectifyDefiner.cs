@@ -57,8 +57,7 @@ namespace Rectifty
             frmRectiry frm = new frmRectiry(bmp);
             if (frm.ShowDialog() == DialogResult.OK)
             {
-                StaticDefine.setRectifyString(frm.RectifyString, m_nID);
-                m_strRectifyString = frm.RectifyString;
+                setRectifyString(frm.RectifyString);
             }
             bmp.Dispose();
 
@@ -68,7 +67,7 @@ namespace Rectifty
         /// </summary>
         public void cleanRecifyString()
         {
-            StaticDefine.setRectifyString("", m_nID);
+            setRectifyString("");
         }
 
         /// <summary>
@@ -104,16 +103,13 @@ namespace Rectifty
             m_strRectifyString = str;
             StaticDefine.setRectifyString(str, m_nID);
             m_bRectifyStringGot = true;
-            if (m_strRectifyString.Length == 0)
+            lock (m_pcLocker)
             {
-                lock (m_pcLocker)
+                if (m_ipMtx != IntPtr.Zero)
                 {
-                    if (m_ipMtx != IntPtr.Zero)
-                    {
-                        Marshal.FreeHGlobal(m_ipMtx);
-                        m_ipMtx = IntPtr.Zero;
-                        m_nMtxLen = 0;
-                    }
+                    Marshal.FreeHGlobal(m_ipMtx);
+                    m_ipMtx = IntPtr.Zero;
+                    m_nMtxLen = 0;
                 }
             }
         }
