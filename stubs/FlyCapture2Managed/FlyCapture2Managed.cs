@@ -196,13 +196,18 @@ namespace FlyCapture2Managed
                     m_pcSim.Gamma = pcProp.onOff ? pcProp.absValue : 1;
                     break;
                 case PropertyType.WHITE_BALANCE:
-                    if (pcProp.onePush)
+                    if (pcProp.onOff || pcProp.onePush)
                     {
-                        // balances the (neutral) scene once, then the bit clears
-                        pcProp.valueA = pcProp.valueB = 103;
+                        // On balances the ROI to grey, OnePush does it once and keeps the ratios as values
+                        m_pcSim.BalanceToGrey(0, 1023 / 103.0);
+                        pcProp.valueA = (uint)Math.Round(m_pcSim.Balance[0] * 103);
+                        pcProp.valueB = (uint)Math.Round(m_pcSim.Balance[1] * 103);
                         pcProp.onePush = false;
                     }
-                    m_pcSim.Balance = pcProp.onOff ? new double[] { 1, 1, 1 } : new double[] { pcProp.valueA / 103.0, pcProp.valueB / 103.0, 1 };
+                    else
+                    {
+                        m_pcSim.Balance = new double[] { pcProp.valueA / 103.0, pcProp.valueB / 103.0, 1 };
+                    }
                     break;
             }
             m_mapProps[pcProp.m_eType] = pcProp;

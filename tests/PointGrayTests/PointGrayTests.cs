@@ -21,10 +21,11 @@ namespace PointGrayTests
             CameraCaller.SettingBasePath = m_strBase;
         }
 
-        private static string setting(string strPixFmt, string strROI, int nTrigger = 0)
+        // the camera instances live on from test to test: every setting names its white balance
+        private static string setting(string strPixFmt, string strROI, int nTrigger = 0, string strWB = "1,1,1")
         {
             return "<PixFmt>" + strPixFmt + "</PixFmt><TriggerSource>Software</TriggerSource><ROI>" + strROI +
-                   "</ROI><Exposure>10000</Exposure><Gain>0</Gain><Trigger>" + nTrigger + "</Trigger>";
+                   "</ROI><Exposure>10000</Exposure><Gain>0</Gain><Trigger>" + nTrigger + "</Trigger><WBAuto>Off</WBAuto><WB>" + strWB + "</WB>";
         }
 
         // as Environment does: init, setSetting, start
@@ -192,27 +193,15 @@ namespace PointGrayTests
             pcForm.BeginInvoke((MethodInvoker)delegate { ((Button)pcForm.Controls.Find(strButton, true)[0]).PerformClick(); });
         }
 
-        // The form as a user drives it: live frames, ROI dialog (size rounded to the camera's steps), OK saves.
-        [Fact]
-        public void ConfigWindowShowsFramesSetsRoiAndOkSaves()
+        // Opens the config window and drives it from another thread as a user would; on an error closes every window.
+        private static void useConfigWindow(CameraCaller cam, Action<Form> fnUser)
         {
-            CameraCaller cam = CameraCaller.getInstanceByID(c_strID);
-            Assert.True(cam.init());
-            cam.setSetting(setting("PIXEL_FORMAT_MONO8", "0,0,0,0"));
             Exception pcError = null;
             Thread pcUser = new Thread(() =>
             {
                 try
                 {
-                    Form dlg = waitFor(() => openForm("frmConfig"));
-                    PictureBox pbView = (PictureBox)dlg.Controls.Find("pbView", true)[0];
-                    waitFor(() => pbView.Image);
-                    click(dlg, "btnROI");
-                    Form frmROI = waitFor(() => openForm("frmROISetting"));
-                    frmROI.Invoke((MethodInvoker)delegate { ((Rectifty.frmROISetting)frmROI).ROI = new Rectangle(0, 0, 322, 241); });
-                    click(frmROI, "btnOK");
-                    waitFor(() => pbView.Image != null && pbView.Image.Width == 320 ? pbView.Image : null);
-                    click(dlg, "btnOK");
+                    fnUser(waitFor(() => openForm("frmConfig")));
                 }
                 catch (Exception e)
                 {
@@ -226,11 +215,79 @@ namespace PointGrayTests
             pcUser.Start();
             cam.showConfigWindow();
             pcUser.Join();
-            cam.uninit();
             Assert.Null(pcError);
+        }
+
+        // frames already queued came before the last setting: the fifth is newer
+        private static Bitmap fetchAfterSetting(CameraCaller cam)
+        {
+            for (int i = 0; i < 4; i++)
+            {
+                fetch(cam);
+            }
+            return fetch(cam);
+        }
+
+        // The form as a user drives it: live frames, ROI dialog (size rounded to the camera's steps), OK saves.
+        [Fact]
+        public void ConfigWindowShowsFramesSetsRoiAndOkSaves()
+        {
+            CameraCaller cam = CameraCaller.getInstanceByID(c_strID);
+            Assert.True(cam.init());
+            cam.setSetting(setting("PIXEL_FORMAT_MONO8", "0,0,0,0"));
+            useConfigWindow(cam, dlg =>
+            {
+                PictureBox pbView = (PictureBox)dlg.Controls.Find("pbView", true)[0];
+                waitFor(() => pbView.Image);
+                click(dlg, "btnROI");
+                Form frmROI = waitFor(() => openForm("frmROISetting"));
+                frmROI.Invoke((MethodInvoker)delegate { ((Rectifty.frmROISetting)frmROI).ROI = new Rectangle(0, 0, 322, 241); });
+                click(frmROI, "btnOK");
+                waitFor(() => pbView.Image != null && pbView.Image.Width == 320 ? pbView.Image : null);
+                click(dlg, "btnOK");
+            });
+            cam.uninit();
             string strSaved = File.ReadAllText(m_strBase + "\\" + c_strID + "-CameraSetting.txt");
             Assert.Contains("<ROI>0,0,320,240</ROI>", strSaved);
             Assert.Contains("<Trigger>1</Trigger>", strSaved);
+        }
+
+        // The window reads the camera's white balance back (loadParam): RAW8 frames keep the scene's colours after it.
+        [Fact]
+        public void Raw8KeepsTheSceneColoursAfterTheConfigWindow()
+        {
+            CameraCaller cam = open(setting("PIXEL_FORMAT_RAW8", "0,0,0,0"));
+            try
+            {
+                useConfigWindow(cam, dlg =>
+                {
+                    waitFor(() => ((PictureBox)dlg.Controls.Find("pbView", true)[0]).Image);
+                    click(dlg, "btnOK");
+                });
+                cam.setSetting("<Trigger>0</Trigger>");   // the window leaves software trigger on
+                assertColor(fetchAfterSetting(cam).GetPixel(100, 101), 180, 60, 60);
+                Assert.Contains("<WB>1,1,1</WB>", cam.getSetting());
+            }
+            finally
+            {
+                cam.uninit();
+            }
+        }
+
+        [Fact]
+        public void WhiteBalanceOnBalancesTheFrame()
+        {
+            CameraCaller cam = open(setting("PIXEL_FORMAT_RGB8", "0,0,0,0", 0, "0.5,1,1"));
+            try
+            {
+                Assert.InRange(fetchAfterSetting(cam).GetPixel(100, 101).R, 86, 92);
+                cam.setSetting("<WBAuto>On</WBAuto>");
+                assertColor(fetchAfterSetting(cam).GetPixel(100, 101), 180, 60, 60);
+            }
+            finally
+            {
+                cam.uninit();
+            }
         }
     }
 }

@@ -606,7 +606,7 @@ namespace PointGrayCaller
                         {
                             Params.m_afWhiteBalance[0] = camProp.valueA/103.0f;
                             Params.m_afWhiteBalance[1] = camProp.valueB/103.0f;
-                            Params.m_afWhiteBalance[2] = 128;
+                            Params.m_afWhiteBalance[2] = 1;
                         }
                     }
                 }
@@ -779,9 +779,11 @@ namespace PointGrayCaller
                             case "OnePush":
                                 camProp.onePush = true;
                                 camProp.onOff = false;
+                                cam.SetProperty(camProp);
                                 break;
                             case "On":
                                 camProp.onOff = true;
+                                cam.SetProperty(camProp);
                                 break;
                             case "Off":
                                 camProp.onOff = false;
