@@ -127,6 +127,7 @@ namespace CameraAdjustAssistant
             // 
             // lblResemble
             // 
+            this.lblResemble.AutoSize = true;
             this.lblResemble.Font = new System.Drawing.Font("宋体", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.lblResemble.ForeColor = System.Drawing.Color.White;
             this.lblResemble.Location = new System.Drawing.Point(68, 9);

@@ -94,6 +94,7 @@ namespace CameraAdjustAssistant
             // 
             // lblClarity
             // 
+            this.lblClarity.AutoSize = true;
             this.lblClarity.Font = new System.Drawing.Font("宋体", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.lblClarity.ForeColor = System.Drawing.Color.White;
             this.lblClarity.Location = new System.Drawing.Point(74, 22);
