@@ -48,8 +48,11 @@ namespace LocalVirtualCamTests
         [Fact]
         public void LocalFilesPlaysImagesInNameOrderAndWraps()
         {
-            //写入顺序 c, a, b (宽 10, 11, 12); 按名播放 a, b, c; txt 不是图像
+            //写入顺序 c, a, b (宽 10, 11, 12); 按名播放 a, b, c, e, f; txt 不是图像, e.bmp 读不出, f.png 是 8 位灰度 PNG (宽 13)
             string strFolder = makeFolder("play", "c.png", "a.bmp", "b.jpg", "d.txt");
+            File.WriteAllText(Path.Combine(strFolder, "e.bmp"), "not an image");
+            File.WriteAllBytes(Path.Combine(strFolder, "f.png"), Convert.FromBase64String(
+                "iVBORw0KGgoAAAANSUhEUgAAAA0AAAAICAAAAAAHTSoTAAAAGUlEQVQI12NgQAaMKsg8FlSeKnlyjP+ReQBG8QHwJZyWTwAAAABJRU5ErkJggg=="));
             File.WriteAllText(settingFile("L1"), strFolder);
             LocalCam cam = LocalCam.getInstanceByID("L1");
             Assert.Same(cam, LocalCam.getInstanceByID("L1"));
@@ -57,12 +60,19 @@ namespace LocalVirtualCamTests
             Assert.True(cam.trigger());
             Bitmap pcBmp = null;
             uint nIndex = 0;
-            foreach (int nWidth in new[] { 11, 12, 10, 11 })
+            foreach (int nWidth in new[] { 11, 12, 10, 0, 13, 11 })
             {
-                Assert.True(cam.fetchImage(ref pcBmp, ref nIndex, 1000));
+                if (nWidth == 0)
+                {
+                    Assert.False(cam.fetchImage(ref pcBmp, ref nIndex, 1000));
+                    Assert.Contains("e.bmp", LocalCam.LastError);
+                    continue;
+                }
+                Assert.True(cam.fetchImage(ref pcBmp, ref nIndex, 1000), LocalCam.LastError);
                 Assert.Equal(nWidth, pcBmp.Width);
+                Assert.Equal(PixelFormat.Format24bppRgb, pcBmp.PixelFormat);
             }
-            Assert.Equal(4u, nIndex);
+            Assert.Equal(5u, nIndex);
             cam.uninit();
             Assert.False(cam.Started);
             Assert.False(cam.Inited);

@@ -209,23 +209,35 @@ namespace LocalFileCameraCaller
             lock (m_pcLockerForFetch)
             {
                 string strFile = m_astrFiles[m_nFilePos];
+                m_nFilePos = (m_nFilePos + 1) % m_astrFiles.Length;   //读不出的文件下次跳过
                 Bitmap pcFile;
                 try
                 {
-                    //从内存流读取, 不锁定文件
-                    pcFile = new Bitmap(new MemoryStream(File.ReadAllBytes(strFile)));
+                    //从内存流读取, 不锁定文件; Image.FromStream 在此即检查数据(Mono 的 new Bitmap(Stream) 推迟到首次使用)
+                    pcFile = (Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(strFile)));
                 }
                 catch (Exception e)
                 {
                     LastError = strFile + ": " + e.Message;
                     return false;
                 }
+                if (pcFile.PixelFormat != System.Drawing.Imaging.PixelFormat.Format24bppRgb &&
+                    (pcFile.PixelFormat != System.Drawing.Imaging.PixelFormat.Format8bppIndexed || Array.Exists(pcFile.Palette.Entries, c => c.R != c.G || c.G != c.B)))
+                {
+                    //其他格式(如 Mono 读出的 32 位灰度 PNG)同其他相机一样交出 24 位彩图
+                    Bitmap pcRgb = new Bitmap(pcFile.Width, pcFile.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                    using (Graphics g = Graphics.FromImage(pcRgb))
+                    {
+                        g.DrawImage(pcFile, new Rectangle(0, 0, pcFile.Width, pcFile.Height));
+                    }
+                    pcFile.Dispose();
+                    pcFile = pcRgb;
+                }
                 if (pcBmp != null)
                 {
                     pcBmp.Dispose();
                 }
                 pcBmp = pcFile;
-                m_nFilePos = (m_nFilePos + 1) % m_astrFiles.Length;
                 nFrameIndex = ++m_nFrameIndex;
             }
             return true;
