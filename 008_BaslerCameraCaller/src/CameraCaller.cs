@@ -212,13 +212,6 @@ namespace BaslerCameraCaller
                 m_nTimeOutMS = nFetchTimeOutMS;
                 m_fnImageArrived = fnCallBack;
 
-                if (m_fnImageArrived != null)   //需要启动取图线程
-                {
-                    m_pcFetcher = new Thread(ImageFetcher);
-                    m_bStopFetcher = false;
-                    m_pcFetcher.Start();
-                }
-
                 m_bStarted = true;
 
                 if (Rectifty.Rectify.getInstance(string2int(ID)).HaveRectifyString)
@@ -229,6 +222,12 @@ namespace BaslerCameraCaller
                 {
                     m_bRectify = false;
                 }
+                if (m_fnImageArrived != null)   //需要启动取图线程
+                {
+                    m_pcFetcher = new Thread(ImageFetcher);
+                    m_bStopFetcher = false;
+                    m_pcFetcher.Start();
+                }
                 return true;
             }
             LastError += "[启动失败]";
@@ -236,8 +235,8 @@ namespace BaslerCameraCaller
         }
 
         private Thread m_pcFetcher = null;
-        private bool m_bStopFetcher = false;
-        private bool m_bFetcherStopped = false;
+        private volatile bool m_bStopFetcher = false;
+        private volatile bool m_bFetcherStopped = false;
         /// <summary>
         /// 停止相机
         /// </summary>

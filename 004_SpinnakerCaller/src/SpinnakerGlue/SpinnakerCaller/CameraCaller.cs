@@ -177,13 +177,6 @@ namespace SpinnakerCaller
                 m_nTimeOutMS = nFetchTimeOutMS;
                 m_fnImageArrived = fnCallBack;
 
-                if (m_fnImageArrived != null)   //需要启动取图线程
-                {
-                    m_pcFetcher = new Thread(ImageFetcher);
-                    m_bStopFetcher = false;
-                    m_pcFetcher.Start();
-                }
-
                 m_bStarted = true;
 
                 if (Rectifty.Rectify.getInstance(string2int(ID)).HaveRectifyString)
@@ -194,6 +187,12 @@ namespace SpinnakerCaller
                 {
                     m_bRectify = false;
                 }
+                if (m_fnImageArrived != null)   //需要启动取图线程
+                {
+                    m_pcFetcher = new Thread(ImageFetcher);
+                    m_bStopFetcher = false;
+                    m_pcFetcher.Start();
+                }
                 return true;
             }
             LastError += "[启动失败]";
@@ -201,8 +200,8 @@ namespace SpinnakerCaller
         }
 
         private Thread m_pcFetcher = null;
-        private bool m_bStopFetcher = false;
-        private bool m_bFetcherStopped = false;
+        private volatile bool m_bStopFetcher = false;
+        private volatile bool m_bFetcherStopped = false;
         /// <summary>
         /// 停止相机
         /// </summary>

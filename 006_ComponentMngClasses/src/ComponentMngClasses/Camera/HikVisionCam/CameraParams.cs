@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace HikVisionCameraCaller
 {
@@ -55,9 +56,9 @@ namespace HikVisionCameraCaller
                     string[] astrSplit = strGamma.Split(',');
                     if (astrSplit.Length == 3)
                     {
-                        m_afGamma[0] = Convert.ToSingle(astrSplit[0]);
-                        m_afGamma[1] = Convert.ToSingle(astrSplit[1]);
-                        m_afGamma[2] = Convert.ToSingle(astrSplit[2]);
+                        m_afGamma[0] = Convert.ToSingle(astrSplit[0], CultureInfo.InvariantCulture);
+                        m_afGamma[1] = Convert.ToSingle(astrSplit[1], CultureInfo.InvariantCulture);
+                        m_afGamma[2] = Convert.ToSingle(astrSplit[2], CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -66,9 +67,9 @@ namespace HikVisionCameraCaller
                     string[] astrSplit = strWB.Split(',');
                     if (astrSplit.Length == 3)
                     {
-                        m_afWhiteBalance[0] = Convert.ToSingle(astrSplit[0]);
-                        m_afWhiteBalance[1] = Convert.ToSingle(astrSplit[1]);
-                        m_afWhiteBalance[2] = Convert.ToSingle(astrSplit[2]);
+                        m_afWhiteBalance[0] = Convert.ToSingle(astrSplit[0], CultureInfo.InvariantCulture);
+                        m_afWhiteBalance[1] = Convert.ToSingle(astrSplit[1], CultureInfo.InvariantCulture);
+                        m_afWhiteBalance[2] = Convert.ToSingle(astrSplit[2], CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -125,8 +126,8 @@ namespace HikVisionCameraCaller
                  "<PixFmt>" + m_strPixFmt + "</PixFmt>" +
                  "<WBAuto>" + m_strWhiteBalanceAuto + "</WBAuto>" +
                  "<TriggerSource>" + m_strTriggerSource + "</TriggerSource>" +
-                 string.Format("<Gamma>{0},{1},{2}</Gamma>", m_afGamma[0], m_afGamma[1], m_afGamma[2]) +
-                 string.Format("<WB>{0},{1},{2}</WB>", m_afWhiteBalance[0], m_afWhiteBalance[1], m_afWhiteBalance[2]) +
+                 string.Format(CultureInfo.InvariantCulture, "<Gamma>{0},{1},{2}</Gamma>", m_afGamma[0], m_afGamma[1], m_afGamma[2]) +
+                 string.Format(CultureInfo.InvariantCulture, "<WB>{0},{1},{2}</WB>", m_afWhiteBalance[0], m_afWhiteBalance[1], m_afWhiteBalance[2]) +
                  string.Format("<ROI>{0},{1},{2},{3}</ROI>", m_pcROI.X, m_pcROI.Y, m_pcROI.Width, m_pcROI.Height) +
                  string.Format("<Exposure>{0}</Exposure>", m_nExposureUs) +
                  string.Format("<Gain>{0}</Gain>", m_fGain) +
