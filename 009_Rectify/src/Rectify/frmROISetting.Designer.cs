@@ -17,6 +17,10 @@ namespace Rectifty
             {
                 components.Dispose();
             }
+            if (disposing && pbView.Image != null)
+            {
+                pbView.Image.Dispose();   //构造时复制的显示图像
+            }
             base.Dispose(disposing);
         }
 
