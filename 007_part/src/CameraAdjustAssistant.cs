@@ -85,6 +85,7 @@ namespace CameraAdjustAssistant
 
             var frm = new frmExposureAssistant(pcReference, fn);
             frm.ShowDialog();
+            frm.Dispose();
         }
         /// <summary>
         /// 调焦调节辅助
@@ -101,6 +102,7 @@ namespace CameraAdjustAssistant
 
             var frm = new frmFocus(fn);
             frm.ShowDialog();
+            frm.Dispose();
         }
 
         /// <summary>
@@ -203,6 +205,11 @@ namespace CameraAdjustAssistant
         /// <returns></returns>
         public unsafe float compareHistogram(float[] afHistogram1, float[] afHistogram2)
         {
+            if (afHistogram1.Length != 256 || afHistogram2.Length != 256)
+            {
+                LastError = "直方图长度非256.";
+                return -1;
+            }
             float fRet;
             fixed (float* pfHistogram1 = &afHistogram1[0])
             {

@@ -58,42 +58,47 @@ namespace CameraAdjustAssistant
         private void btnUpdate_Click(object sender, EventArgs e)
         {
             m_bUpdating = true;
-            if (m_pcImgRequester != null)
+            try
             {
-                if (pbViewSrc.Image != null)
+                if (m_pcImgRequester != null)
                 {
-                    pbViewSrc.Image.Dispose();
-                }
-                var pcBmpSrc = m_pcImgRequester();
-                pbViewSrc.Image = pcBmpSrc;
-            }
-            else
-            {
-                rbManual.Checked = true;
-                if (openFileDialog.ShowDialog() == DialogResult.OK)
-                {
-                    var pcBmpSrc = new Bitmap(openFileDialog.FileName);
+                    var pcBmpSrc = m_pcImgRequester();   //先取图: 取图失败时保留原图
                     if (pbViewSrc.Image != null)
                     {
                         pbViewSrc.Image.Dispose();
                     }
                     pbViewSrc.Image = pcBmpSrc;
                 }
-            }
+                else
+                {
+                    rbManual.Checked = true;
+                    if (openFileDialog.ShowDialog() == DialogResult.OK)
+                    {
+                        var pcBmpSrc = new Bitmap(openFileDialog.FileName);
+                        if (pbViewSrc.Image != null)
+                        {
+                            pbViewSrc.Image.Dispose();
+                        }
+                        pbViewSrc.Image = pcBmpSrc;
+                    }
+                }
 
-            if (pbViewSrc.Image != null)
+                if (pbViewSrc.Image != null)
+                {
+                    m_afHistogramSrc = Environment.Instance.countHisttogram((Bitmap)pbViewSrc.Image);
+                }
+                if(m_afHistogramDst.Length==256 && m_afHistogramSrc.Length==256)
+                {
+                    lblResemble.Text = Environment.Instance.compareHistogram(m_afHistogramSrc, m_afHistogramDst).ToString("F2");
+                }
+
+                pbViewSrc.Invalidate();
+                pbHistogramSrc.Invalidate();
+            }
+            finally
             {
-                m_afHistogramSrc = Environment.Instance.countHisttogram((Bitmap)pbViewSrc.Image);
+                m_bUpdating = false;
             }
-            if(m_afHistogramDst.Length==256 && m_afHistogramSrc.Length==256)
-            {
-                lblResemble.Text = Environment.Instance.compareHistogram(m_afHistogramSrc, m_afHistogramDst).ToString("F2");
-            }
-
-            pbViewSrc.Invalidate();
-            pbHistogramSrc.Invalidate();
-
-            m_bUpdating = false;
         }
         private void timerUpdate_Tick(object sender, EventArgs e)
         {

@@ -61,8 +61,14 @@ namespace CameraAdjustAssistant
             if (!m_bUpdating)
             {
                 m_bUpdating = true;
-                updateImage(m_pcImgRequester());
-                m_bUpdating = false;
+                try
+                {
+                    updateImage(m_pcImgRequester());
+                }
+                finally
+                {
+                    m_bUpdating = false;
+                }
             }
         }
         private void btnOpen_Click(object sender, EventArgs e)

@@ -42,6 +42,7 @@ namespace CameraMgrExample
                 if (!s_pcMgr.initCamera(nPos) || !s_pcMgr.startCamera(nPos))
                 {
                     Console.WriteLine("{0}: {1}", strSN, s_pcMgr.LastError);
+                    s_pcMgr.uninitCamera(nPos);
                     nErrors++;
                     continue;
                 }
@@ -98,6 +99,7 @@ namespace CameraMgrExample
             if (!s_pcMgr.initCamera(0) || !s_pcMgr.startCamera(0))
             {
                 Console.WriteLine(s_pcMgr.LastError);
+                s_pcMgr.uninitCamera(0);
                 return 2;
             }
             if (bExposure)

@@ -137,5 +137,49 @@ namespace CameraAdjustAssistantTests
             Assistant.Instance.showFocusAssistant(() => { ++nCalls; return gray(64, 48, stripes).Clone(new Rectangle(0, 0, 64, 48), PixelFormat.Format24bppRgb); });
             Assert.True(float.Parse(strText) > 0, strText);
         }
+
+        [Fact]
+        public void ExposureAssistantKeepsItsImageWhenAFetchThrows()
+        {
+            int nCalls = 0;
+            string strSeen = null;
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form frm in Application.OpenForms)
+                {
+                    if (nCalls == 0)
+                    {
+                        return;
+                    }
+                    timer.Stop();
+                    ((RadioButton)frm.Controls.Find("rbManual", true)[0]).Checked = true;
+                    //手动刷新, 这次取图抛出异常
+                    Assert.Throws<InvalidOperationException>(() => ((Button)frm.Controls.Find("btnUpdate", true)[0]).PerformClick());
+                    try
+                    {
+                        strSeen = ((PictureBox)frm.Controls.Find("pbViewSrc", true)[0]).Image.Width.ToString();
+                    }
+                    catch (Exception ee)
+                    {
+                        strSeen = ee.Message;
+                    }
+                    frm.Close();
+                    return;
+                }
+            };
+
+            timer.Start();
+            Assistant.Instance.showExposureAssistant(gray(64, 48, stripes), () =>
+            {
+                if (++nCalls == 2)
+                {
+                    throw new InvalidOperationException("相机暂不可用");
+                }
+                return gray(64, 48, stripes);
+            });
+            Assert.Equal(2, nCalls);
+            Assert.Equal("64", strSeen);
+        }
     }
 }

@@ -180,6 +180,44 @@ namespace RectifyTests
         }
 
         [Fact]
+        public void DoRectify_FromTwoThreadsWithTwoSizes_GivesTheOneThreadResult()
+        {
+            int nID, nStride;
+            Rectify pcRect = newRectify(out nID);
+            pcRect.setRectifyString("<GridSize>10</GridSize><CenOff>5,5</CenOff>(0,0),(8,7);(20,0),(28,7);(0,10),(8,17);(20,10),(28,17)");
+            Bitmap[] abmpSrc = new Bitmap[2];
+            byte[][] aauchRef = new byte[2][];
+            for (int i = 0; i < 2; i++)
+            {
+                abmpSrc[i] = render(600 + i, 400, PixelFormat.Format8bppIndexed, (x, y) => new PointF((float)x, (float)y), 10, 5, 5, 2);
+                Bitmap bmp = (Bitmap)abmpSrc[i].Clone();
+                Assert.True(pcRect.doRectify(bmp));
+                aauchRef[i] = bytes(bmp, out nStride);
+            }
+            // 两个线程交替尺寸: 矩阵在另一线程校正时被重建
+            bool[] abSame = { true, true };
+            System.Threading.Thread[] apcThreads = new System.Threading.Thread[2];
+            for (int i = 0; i < 2; i++)
+            {
+                int n = i;
+                Bitmap bmpSrc = (Bitmap)abmpSrc[n].Clone();
+                apcThreads[n] = new System.Threading.Thread(() =>
+                {
+                    for (int k = 0; k < 20; k++)
+                    {
+                        Bitmap bmp = (Bitmap)bmpSrc.Clone();
+                        int nStrideT;
+                        abSame[n] &= pcRect.doRectify(bmp) && bytes(bmp, out nStrideT).SequenceEqual(aauchRef[n]);
+                    }
+                });
+                apcThreads[n].Start();
+            }
+            foreach (System.Threading.Thread t in apcThreads)
+                t.Join();
+            Assert.Equal(new[] { true, true }, abSame);
+        }
+
+        [Fact]
         public void ConfigWindow_FindsDotsAtCentres_AndItsStringStraightensTheGrid()
         {
             // 径向畸变: seen = c + d*(1+k|d|^2), c = (100,100), 点距 20
@@ -197,14 +235,18 @@ namespace RectifyTests
             Bitmap bmpColor = render(201, 201, PixelFormat.Format24bppRgb, toIdeal, 20, 100, 100, 3.5);
             int nID;
             Rectify pcRect = newRectify(out nID);
+            bool bShownGrey = false;
             onDialog("frmRectiry", frm =>
             {
+                Bitmap bmpShown = (Bitmap)ctl<PictureBox>(frm, "pbView").Image;
+                bShownGrey = Enumerable.Range(0, 201 * 201).Select(n => bmpShown.GetPixel(n % 201, n / 201)).All(c => c.R == c.G && c.G == c.B);
                 ctl<NumericUpDown>(frm, "nudPointWidth").Value = 7;
                 ctl<NumericUpDown>(frm, "nudGridSize").Value = 20;
                 ctl<Button>(frm, "btnFind").PerformClick();
                 ctl<Button>(frm, "btnOK").PerformClick();
             });
             pcRect.showConfigWindow(bmpColor);
+            Assert.True(bShownGrey);
 
             string str = pcRect.getRectifyString();
             Assert.StartsWith("<GridSize>20</GridSize><CenOff>100,100</CenOff>", str);

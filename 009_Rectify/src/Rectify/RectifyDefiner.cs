@@ -59,6 +59,7 @@ namespace Rectifty
             {
                 setRectifyString(frm.RectifyString);
             }
+            frm.Dispose();
             bmp.Dispose();
 
         }
@@ -205,26 +206,26 @@ namespace Rectifty
 
                     m_bMtxCreatedOK = RectifyArithm.countRectifyMatrix(strRectifyString, m_ipMtx, pcBmp.Width, pcBmp.Height, ref nGridSize, fCenOffX, fCenOffY);
                 }
-            }
-            if (m_bMtxCreatedOK)
-            {
-                System.Drawing.Imaging.BitmapData bmpData = pcBmp.LockBits(new Rectangle(0, 0, pcBmp.Width, pcBmp.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, pcBmp.PixelFormat);
+                if (m_bMtxCreatedOK)
+                {
+                    System.Drawing.Imaging.BitmapData bmpData = pcBmp.LockBits(new Rectangle(0, 0, pcBmp.Width, pcBmp.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, pcBmp.PixelFormat);
 
-                IntPtr ipData = Marshal.AllocHGlobal(bmpData.Stride * bmpData.Height);
-                memcpy(ipData, bmpData.Scan0, (uint)(bmpData.Stride * bmpData.Height));
+                    IntPtr ipData = Marshal.AllocHGlobal(bmpData.Stride * bmpData.Height);
+                    memcpy(ipData, bmpData.Scan0, (uint)(bmpData.Stride * bmpData.Height));
 
-                if (pcBmp.PixelFormat == System.Drawing.Imaging.PixelFormat.Format8bppIndexed)
-                    RectifyArithm.correctFromMtxGray8(ipData, bmpData.Scan0, m_ipMtx, pcBmp.Width, pcBmp.Height, bUseCuda);
+                    if (pcBmp.PixelFormat == System.Drawing.Imaging.PixelFormat.Format8bppIndexed)
+                        RectifyArithm.correctFromMtxGray8(ipData, bmpData.Scan0, m_ipMtx, pcBmp.Width, pcBmp.Height, bUseCuda);
+                    else
+                        RectifyArithm.correctFromMtxDIB(ipData, bmpData.Scan0, m_ipMtx, pcBmp.Width, pcBmp.Height, bUseCuda);
+
+                    Marshal.FreeHGlobal(ipData);
+                    pcBmp.UnlockBits(bmpData);
+                }
                 else
-                    RectifyArithm.correctFromMtxDIB(ipData, bmpData.Scan0, m_ipMtx, pcBmp.Width, pcBmp.Height, bUseCuda);
-
-                Marshal.FreeHGlobal(ipData);
-                pcBmp.UnlockBits(bmpData);
-            }
-            else
-            {
-                this.LastError = "创建畸变影射信息失败.";
-                return false;
+                {
+                    this.LastError = "创建畸变影射信息失败.";
+                    return false;
+                }
             }
             return true;
         }

@@ -20,11 +20,6 @@ namespace Rectifty
         {
             InitializeComponent();
             m_pcGray = pcGray;
-            //DIB2Gray 不设调色板, 显示前给灰度调色板
-            System.Drawing.Imaging.ColorPalette pcPalette = pcGray.Palette;
-            for (int i = 0; i < pcPalette.Entries.Length; i++)
-                pcPalette.Entries[i] = Color.FromArgb(i, i, i);
-            pcGray.Palette = pcPalette;
             pbView.Image = pcGray;
         }
 

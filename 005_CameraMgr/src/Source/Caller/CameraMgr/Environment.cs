@@ -23,7 +23,7 @@ namespace CameraMgr
             LocalFiles, // 相机为本地图像文件夹循环
             VirtualCam, // 虚拟的延时相机
         };
-        private static Dictionary<string, Environment> s_mapCamMgr = new Dictionary<string, Environment>();
+        private static System.Collections.Concurrent.ConcurrentDictionary<string, Environment> s_mapCamMgr = new System.Collections.Concurrent.ConcurrentDictionary<string, Environment>();   //锁外也会读取
         private static object s_pcLocker = new object();
         public static Environment getInstance(string strID)
         {
@@ -32,7 +32,7 @@ namespace CameraMgr
                 lock (s_pcLocker)
                 {
                     if(!s_mapCamMgr.ContainsKey(strID))
-                        s_mapCamMgr.Add(strID, new Environment(strID));
+                        s_mapCamMgr.TryAdd(strID, new Environment(strID));
                 }
             }
             return s_mapCamMgr[strID];

@@ -217,6 +217,13 @@ namespace Rectifty
             pcBmpGray.UnlockBits(dataGray);
             pcBmp.UnlockBits(dataDIB);
 
+            ColorPalette pcPalette = pcBmpGray.Palette;
+            for (int i = 0; i < pcPalette.Entries.Length; ++i)
+            {
+                pcPalette.Entries[i] = Color.FromArgb(i, i, i);
+            }
+            pcBmpGray.Palette = pcPalette;
+
             return pcBmpGray;
         }
 
