@@ -4,6 +4,7 @@
 // camera 1 the older ExposureTimeAbs, GainRaw (integer, dB), GammaAbs, BalanceRatioAbs, TriggerDelayAbs.
 // Gamma acts only with GammaEnable on; BalanceRatio(Abs) holds the ratio of the BalanceRatioSelector colour.
 // Width, Height, OffsetX, OffsetY and PixelFormat cannot be written while grabbing. Errors are exceptions.
+// A camera is open to one device handle at a time: opening it from another handle throws until that one closes it.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -88,6 +89,7 @@ namespace PylonC.NET
 
         public readonly Dictionary<string, string> Info = new Dictionary<string, string>();
         public readonly SimCamera Cam = new SimCamera();
+        public PYLON_DEVICE_HANDLE Owner;   //打开相机的句柄
         private readonly Dictionary<string, SimFeature> m_mapFeatures = new Dictionary<string, SimFeature>();
         private readonly string m_strAbs;
 
@@ -366,6 +368,11 @@ namespace PylonC.NET
 
         public static void DeviceOpen(PYLON_DEVICE_HANDLE hDev, int nMode)
         {
+            if (hDev.Dev.Owner != null && hDev.Dev.Owner != hDev)
+            {
+                throw new Exception("The device is controlled by another application.");
+            }
+            hDev.Dev.Owner = hDev;
             hDev.Mode = nMode;
         }
 
@@ -376,6 +383,10 @@ namespace PylonC.NET
 
         public static void DeviceClose(PYLON_DEVICE_HANDLE hDev)
         {
+            if (hDev.Mode != 0)
+            {
+                hDev.Dev.Owner = null;
+            }
             hDev.Mode = 0;
         }
 

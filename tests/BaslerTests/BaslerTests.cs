@@ -7,6 +7,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using BaslerCameraCaller;
+using PylonC.NET;
 using Xunit;
 
 namespace BaslerTests
@@ -204,6 +205,28 @@ namespace BaslerTests
             Assert.Equal("相机尚未启动.", CameraCaller.LastError);
             Assert.False(CameraCaller.getInstanceByID("99999999").init());
             Assert.EndsWith("[初始化失败]", CameraCaller.LastError);
+        }
+
+        [Fact]
+        public void InitFailsWhileAnotherHandleHoldsTheCameraAndWorksOnceItIsReleased()
+        {
+            // 另一程序以控制权打开了相机
+            Pylon.Initialize();
+            PYLON_DEVICE_HANDLE hOther = Pylon.CreateDeviceByIndex(0);
+            Pylon.DeviceOpen(hOther, Pylon.cPylonAccessModeControl);
+            CameraCaller pcCam = Camera(0);
+            try
+            {
+                Assert.False(pcCam.init());
+            }
+            finally
+            {
+                Pylon.DeviceClose(hOther);
+                Pylon.DestroyDevice(hOther);
+                Pylon.Terminate();
+            }
+            Assert.True(pcCam.start(), CameraCaller.LastError);
+            Grab(pcCam);
         }
 
         [Fact]

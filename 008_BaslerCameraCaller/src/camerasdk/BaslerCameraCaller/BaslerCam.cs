@@ -83,6 +83,7 @@ namespace BaslerCameraCaller
                     catch (Exception eEx)
                     {
                         LastError = eEx.Message;
+                        destroyIfCan();
                         return false;
                     }                    
                 }
@@ -110,6 +111,9 @@ namespace BaslerCameraCaller
             catch (Exception eEx)
             {
                 LastError = eEx.Message;
+                Pylon.DestroyDevice(m_pcDev);
+                m_pcDev = null;
+                destroyIfCan();
                 return false;
             }
             s_nInitNum++;
@@ -259,15 +263,28 @@ namespace BaslerCameraCaller
 
         public override bool GigeForceIP(string strAddress, string strSubNet, string strDefaultGateWay)
         {        
+            int nCamIndex = getCameraIndex(m_strID);
+            if (nCamIndex < 0)
+            {
+                LastError = "相机ID不存在";
+                return false;
+            }
             Pylon.GigEForceIp(Pylon.DeviceInfoGetPropertyValueByName(
-                Pylon.GetDeviceInfoHandle((uint)(getCameraIndex(m_strID))), 
+                Pylon.GetDeviceInfoHandle((uint)nCamIndex), 
                 "MacAddress"), strAddress,strSubNet,strDefaultGateWay);
             return true;
         }
 
         public override bool GigeNetInfo(out string strAddress, out string strSubNet, out string strDefaultGateWay)
         {
-            PYLON_DEVICE_INFO_HANDLE hTemp = Pylon.GetDeviceInfoHandle((uint)(getCameraIndex(m_strID)));
+            int nCamIndex = getCameraIndex(m_strID);
+            if (nCamIndex < 0)
+            {
+                strAddress = strSubNet = strDefaultGateWay = "";
+                LastError = "相机ID不存在";
+                return false;
+            }
+            PYLON_DEVICE_INFO_HANDLE hTemp = Pylon.GetDeviceInfoHandle((uint)nCamIndex);
             strAddress = Pylon.DeviceInfoGetPropertyValueByName(hTemp, "IpAddress");
             strSubNet = Pylon.DeviceInfoGetPropertyValueByName(hTemp, "SubnetMask");
             strDefaultGateWay = Pylon.DeviceInfoGetPropertyValueByName(hTemp, "DefaultGateway");
@@ -327,6 +344,7 @@ namespace BaslerCameraCaller
                     Int64 nDataSize = m_hGrabResult.SizeX * m_hGrabResult.SizeY;
                     if ( m_nWidth != m_hGrabResult.SizeX || m_nHeight != m_hGrabResult.SizeY )
                     {
+                        Pylon.StreamGrabberQueueBuffer(m_hGrabber, m_hGrabResult.hBuffer, context);
                         return bRetVal;
                     }  
                     

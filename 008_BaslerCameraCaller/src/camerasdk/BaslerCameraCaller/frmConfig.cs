@@ -121,7 +121,7 @@ namespace BaslerCameraCaller
             {
                 return;
             }
-            frmROISetting frmROI = new frmROISetting((Bitmap)m_pcBmp.Clone());
+            frmROISetting frmROI = new frmROISetting((Bitmap)m_pcBmp);
             if (frmROI.ShowDialog() == DialogResult.OK)
             {
                 m_pcCamera.stop();
@@ -132,6 +132,7 @@ namespace BaslerCameraCaller
                 m_pcCamera.start();
                 showParams();
             }
+            frmROI.Dispose();
         }
 
         private void btnDelROI_Click(object sender, EventArgs e)
