@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -126,6 +127,33 @@ namespace SpinnakerTests
             pcCam.uninit();
             Assert.Contains("<PixFmt>RGB8</PixFmt>", pcCam.getSetting());
             Assert.Contains("<Exposure>12345</Exposure>", pcCam.getSetting());
+        }
+
+        [Fact]
+        public void SavedSettingKeepsFractionalGammaAndWhiteBalanceUnderCommaCulture()
+        {
+            CultureInfo pcCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            CameraCaller pcCam = Camera(0);
+            try
+            {
+                Assert.True(pcCam.init(), CameraCaller.LastError);
+                pcCam.setSetting("<Gamma>1.5,1,2.5</Gamma><WB>0.5,1,1.25</WB>");
+                pcCam.saveSetting();
+                pcCam.uninit();
+                pcCam.setSetting("<Gamma>1,1,1</Gamma><WB>1,1,1</WB>");
+                Assert.True(pcCam.init(), CameraCaller.LastError);
+                pcCam.uninit();
+                CameraParams pcParams = new CameraParams();
+                pcParams.formString(pcCam.getSetting());
+                Assert.Equal(new float[] { 1.5f, 1, 2.5f }, pcParams.m_afGamma);
+                Assert.Equal(new float[] { 0.5f, 1, 1.25f }, pcParams.m_afWhiteBalance);
+            }
+            finally
+            {
+                pcCam.setSetting("<Gamma>1,1,1</Gamma><WB>1,1,1</WB>");
+                System.Threading.Thread.CurrentThread.CurrentCulture = pcCulture;
+            }
         }
 
         [Fact]

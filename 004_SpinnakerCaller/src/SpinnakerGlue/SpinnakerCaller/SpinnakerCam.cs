@@ -41,6 +41,7 @@ namespace SpinnakerCaller
                         break;
                     }
                 }
+                cameralist.Clear();
                 if (cam == null)
                 {
                     LastError = "相机初始化失败,检查相机是否存在或IP是否和网卡处于同一网段.";
@@ -227,6 +228,7 @@ namespace SpinnakerCaller
             catch (System.Exception ex)
             {
                 LastError = ex.Message;
+                return false;
             }
             return true;
         }
@@ -326,8 +328,9 @@ namespace SpinnakerCaller
                             default:
                                 {
                                     LastError = "不支持的像素格式.";
+                                    pcBmp.UnlockBits(bmpData);
                                 }
-                                break;
+                                return false;
                         }
                         pcBmp.UnlockBits(bmpData);
 

@@ -171,7 +171,7 @@ namespace SpinnakerCaller
             {
                 return;
             }
-            frmROISetting frmROI = new frmROISetting((Bitmap)m_pcBmp.Clone());
+            frmROISetting frmROI = new frmROISetting((Bitmap)m_pcBmp);
             frmROI.ROI = m_pcCamera.Params.m_pcROI;
             if (frmROI.ShowDialog() == DialogResult.OK)
             {
@@ -181,6 +181,7 @@ namespace SpinnakerCaller
                     frmROI.ROI.Width / nWStep * nWStep, frmROI.ROI.Height / nHStep * nHStep);
                 restartCamera();
             }
+            frmROI.Dispose();
         }
 
         private void btnDelROI_Click(object sender, EventArgs e)
@@ -195,7 +196,7 @@ namespace SpinnakerCaller
             {
                 return;
             }
-            Rectify.getInstance(string2int(m_pcCamera.ID)).showConfigWindow((Bitmap)m_pcBmp.Clone());
+            Rectify.getInstance(string2int(m_pcCamera.ID)).showConfigWindow(m_pcBmp);
             m_pcCamera.setRectifyFlag(Rectify.getInstance(string2int(m_pcCamera.ID)).HaveRectifyString);
             refreshRectifyButtons();
         }
