@@ -375,14 +375,14 @@ namespace FlyCapture2Managed
             fPercentage = 100;
         }
 
-        // Offsets and sizes in steps of 4 (horizontal) and 2 (vertical), inside the sensor; one supported format.
+        // Offsets in steps of 4 (horizontal) and 2 (vertical), sizes in steps of 2, inside the sensor; one supported format.
         // While capturing, the stream restarts with the new settings (frames of the old ones are dropped).
         public void SetFormat7Configuration(Format7ImageSettings pcSettings, float fPercentSpeed)
         {
             SimCamera pcSim = device().m_pcSim;
             if (pcSettings.width == 0 || pcSettings.height == 0 ||
                 pcSettings.offsetX + pcSettings.width > pcSim.SensorWidth || pcSettings.offsetY + pcSettings.height > pcSim.SensorHeight ||
-                ((pcSettings.offsetX | pcSettings.width) & 3) != 0 || ((pcSettings.offsetY | pcSettings.height) & 1) != 0 ||
+                (pcSettings.offsetX & 3) != 0 || ((pcSettings.width | pcSettings.offsetY | pcSettings.height) & 1) != 0 ||
                 SimDevice.indexOf(pcSettings.pixelFormat) < 0)
             {
                 throw new FC2Exception("Invalid Format7 settings");

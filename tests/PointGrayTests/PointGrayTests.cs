@@ -1,8 +1,10 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using PointGrayCaller;
@@ -96,6 +98,33 @@ namespace PointGrayTests
                 cam.setSetting(setting("PIXEL_FORMAT_RGB8", "0,0,1000,2000"));
                 Assert.Equal(new Size(640, 480), fetch(cam).Size);
                 Assert.Contains("<ROI>0,0,640,480</ROI>", cam.getSetting());
+                // with an offset, to the sensor's edge from the offset
+                cam.setSetting(setting("PIXEL_FORMAT_RGB8", "100,50,1000,2000"));
+                Assert.Equal(new Size(540, 430), fetch(cam).Size);
+                Assert.Contains("<ROI>100,50,540,430</ROI>", cam.getSetting());
+            }
+            finally
+            {
+                cam.uninit();
+            }
+        }
+
+        // rows of 322 pixels are padded in the bitmap: the red band (sensor x 0..213) and the green one stay in place on every row
+        [Theory]
+        [InlineData("PIXEL_FORMAT_MONO8", 96, 96, 96, 130, 130, 130)]
+        [InlineData("PIXEL_FORMAT_RGB8", 180, 60, 60, 60, 180, 60)]
+        public void RoiWidthNotAMultipleOfFourKeepsTheRowsInPlace(string strPixFmt, int r0, int g0, int b0, int r1, int g1, int b1)
+        {
+            CameraCaller cam = open(setting(strPixFmt, "0,0,322,240"));
+            try
+            {
+                Bitmap pcBmp = fetch(cam);
+                Assert.Equal(new Size(322, 240), pcBmp.Size);
+                foreach (int y in new[] { 0, 120, 239 })
+                {
+                    assertColor(pcBmp.GetPixel(210, y), r0, g0, b0);
+                    assertColor(pcBmp.GetPixel(218, y), r1, g1, b1);
+                }
             }
             finally
             {
@@ -152,6 +181,32 @@ namespace PointGrayTests
             Assert.True(cam.init());
             Assert.Equal(strSaved, cam.getSetting());
             cam.uninit();
+        }
+
+        [Fact]
+        public void SavedSettingKeepsFractionalGammaAndWhiteBalanceUnderCommaCulture()
+        {
+            CultureInfo pcCulture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            CameraCaller cam = CameraCaller.getInstanceByID("15230002");   // the other camera: its gamma stays out of the frame tests
+            try
+            {
+                Assert.True(cam.init(), CameraCaller.LastError);
+                cam.setSetting("<Gamma>1.5,1,2.5</Gamma><WBAuto>Off</WBAuto><WB>0.5,1,1.25</WB>");
+                cam.saveSetting();
+                cam.setSetting("<Gamma>1,1,1</Gamma><WB>1,1,1</WB>");
+                cam.uninit();
+                Assert.True(cam.init(), CameraCaller.LastError);
+                CameraParams pcParams = new CameraParams();
+                pcParams.formString(cam.getSetting());
+                Assert.Equal(new[] { 1.5f, 1, 2.5f }, pcParams.m_afGamma);
+                Assert.Equal(new[] { 0.5f, 1, 1.25f }, pcParams.m_afWhiteBalance);
+            }
+            finally
+            {
+                cam.uninit();
+                Thread.CurrentThread.CurrentCulture = pcCulture;
+            }
         }
 
         [Fact]
@@ -228,7 +283,7 @@ namespace PointGrayTests
             return fetch(cam);
         }
 
-        // The form as a user drives it: live frames, ROI dialog (size rounded to the camera's steps), OK saves.
+        // The form as a user drives it: live frames, ROI dialog (offset and size rounded to the camera's steps), OK saves.
         [Fact]
         public void ConfigWindowShowsFramesSetsRoiAndOkSaves()
         {
@@ -241,15 +296,45 @@ namespace PointGrayTests
                 waitFor(() => pbView.Image);
                 click(dlg, "btnROI");
                 Form frmROI = waitFor(() => openForm("frmROISetting"));
-                frmROI.Invoke((MethodInvoker)delegate { ((Rectifty.frmROISetting)frmROI).ROI = new Rectangle(0, 0, 322, 241); });
+                frmROI.Invoke((MethodInvoker)delegate { ((Rectifty.frmROISetting)frmROI).ROI = new Rectangle(101, 51, 322, 241); });
                 click(frmROI, "btnOK");
                 waitFor(() => pbView.Image != null && pbView.Image.Width == 320 ? pbView.Image : null);
                 click(dlg, "btnOK");
             });
             cam.uninit();
             string strSaved = File.ReadAllText(m_strBase + "\\" + c_strID + "-CameraSetting.txt");
-            Assert.Contains("<ROI>0,0,320,240</ROI>", strSaved);
+            Assert.Contains("<ROI>100,50,320,240</ROI>", strSaved);
             Assert.Contains("<Trigger>1</Trigger>", strSaved);
+        }
+
+        // Gamma beyond the track bars (1..40 = 0.1..4.0), from the setting or typed with Enter: the bar stops at its end.
+        [Fact]
+        public void ConfigWindowKeepsGammaTrackBarsInRange()
+        {
+            CameraCaller cam = CameraCaller.getInstanceByID(c_strID);
+            Assert.True(cam.init());
+            cam.setSetting(setting("PIXEL_FORMAT_MONO8", "0,0,0,0") + "<Gamma>1,5,1</Gamma>");
+            try
+            {
+                useConfigWindow(cam, dlg =>
+                {
+                    Assert.Equal(40, ((TrackBar)dlg.Controls.Find("tbGammaG", true)[0]).Value);
+                    TextBox edtGammaB = (TextBox)dlg.Controls.Find("edtGammaB", true)[0];
+                    dlg.Invoke((MethodInvoker)delegate
+                    {
+                        edtGammaB.Text = "50";
+                        dlg.GetType().GetMethod("edtGammaB_KeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
+                           .Invoke(dlg, new object[] { edtGammaB, new KeyPressEventArgs('\r') });
+                    });
+                    Assert.Equal(40, ((TrackBar)dlg.Controls.Find("tbGammaB", true)[0]).Value);
+                    click(dlg, "btnCancel");
+                });
+            }
+            finally
+            {
+                cam.setSetting("<Gamma>1,1,1</Gamma>");
+                cam.uninit();
+            }
         }
 
         // The window reads the camera's white balance back (loadParam): RAW8 frames keep the scene's colours after it.

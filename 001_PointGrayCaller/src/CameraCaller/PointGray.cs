@@ -196,7 +196,7 @@ namespace PointGrayCaller
                     }
                 }
             }
-            catch (FC2Exception exception)
+            catch (Exception exception)
             {
                 System.Windows.Forms.MessageBox.Show(exception.Message,
                     "Error auto forcing IP",
@@ -292,6 +292,7 @@ namespace PointGrayCaller
             catch (Exception e)
             {
                 LastError = e.Message;
+                return false;
             }
 
             return true;
@@ -363,7 +364,7 @@ namespace PointGrayCaller
                     unsafe
                     {
                         byte* pImageData = rawImage.data;
-                        if (rawImage.cols == pcBmp.Width)
+                        if (rawImage.stride == bitmapData.Stride)
                         {
                             memcpy(bitmapData.Scan0, new IntPtr(pImageData), rawImage.receivedDataSize);
                         }
@@ -404,7 +405,10 @@ namespace PointGrayCaller
                                 unsafe
                                 {
                                     byte* pImageData = rawImage.data;
-                                    memcpy(bitmapData.Scan0, new IntPtr(pImageData), rawImage.receivedDataSize);
+                                    for (int y = 0; y < bitmapData.Height; y++)
+                                    {
+                                        memcpy(bitmapData.Scan0 + y * bitmapData.Stride, new IntPtr(pImageData + y * rawImage.stride), (uint)bitmapData.Width * 3);
+                                    }
                                     PictureFormatTransform.Instance.Exg_RB(bitmapData.Scan0, bitmapData.Width, bitmapData.Height);
                                 }
                                 bOK = true;
@@ -744,13 +748,13 @@ namespace PointGrayCaller
                 if (Params.m_pcROI.X >= 0 && Params.m_pcROI.Y >= 0 &&
                     Params.m_pcROI.Width >= 1 && Params.m_pcROI.Height >= 1)
                 {
-                    if (Params.m_pcROI.Width > fmt7Info.maxWidth)
+                    if (Params.m_pcROI.X + Params.m_pcROI.Width > fmt7Info.maxWidth)
                     {
-                        Params.m_pcROI.Width = (int) fmt7Info.maxWidth;
+                        Params.m_pcROI.Width = (int) fmt7Info.maxWidth - Params.m_pcROI.X;
                     }
-                    if (Params.m_pcROI.Height > fmt7Info.maxHeight)
+                    if (Params.m_pcROI.Y + Params.m_pcROI.Height > fmt7Info.maxHeight)
                     {
-                        Params.m_pcROI.Height = (int) fmt7Info.maxHeight;
+                        Params.m_pcROI.Height = (int) fmt7Info.maxHeight - Params.m_pcROI.Y;
                     }
 
                     settings.offsetX = (uint) Params.m_pcROI.X;

@@ -99,7 +99,7 @@ namespace PointGrayCaller
                 aTextBoxARGamma[i].Text = m_pcCamera.Params.m_afGamma[i].ToString("f2");
 
                 int value = (int)(m_pcCamera.Params.m_afGamma[i] * 10);
-                aGammaCtrl[i].Value = value;
+                aGammaCtrl[i].Value = Math.Max(aGammaCtrl[i].Minimum, Math.Min(aGammaCtrl[i].Maximum, value));
             }
 
             if(m_pcCamera.Params.m_bTrigger)
@@ -496,7 +496,7 @@ namespace PointGrayCaller
                     m_pcCamera.Params.m_bTrigger = true;
                     try
                     {
-                        m_pcCamera.Params.m_nTriggerDelayUs = Convert.ToInt32(edtDelay.Text);
+                        m_pcCamera.Params.m_nTriggerDelayUs = (int)Convert.ToSingle(edtDelay.Text);
                     }
                     catch(Exception e2)
                     {
@@ -555,7 +555,10 @@ namespace PointGrayCaller
                 }
                 else
                 {
-                    MessageBox.Show("当前为视频模式，会存在帧缓冲引起的图像滞后，确定保存为视频吗?");
+                    if (MessageBox.Show("当前为视频模式，会存在帧缓冲引起的图像滞后，确定保存为视频吗?", Text, MessageBoxButtons.YesNo) != DialogResult.Yes)
+                    {
+                        return;
+                    }
                 }
             }
             this.DialogResult = DialogResult.OK;
@@ -592,7 +595,7 @@ namespace PointGrayCaller
                     m_pcCamera.start(null, 1000);
                     return;
                 }
-                frmROISetting frmROI = new frmROISetting((Bitmap)pbView.Image.Clone());
+                frmROISetting frmROI = new frmROISetting((Bitmap)pbView.Image);
                 frmROI.ROI = m_pcCamera.Params.m_pcROI;
 
                 int nWStep = 1, nHStep = 1;
@@ -600,6 +603,8 @@ namespace PointGrayCaller
 
                 if (frmROI.ShowDialog() == DialogResult.OK)
                 {
+                    m_pcCamera.Params.m_pcROI.X = (frmROI.ROI.X / nWStep) * nWStep;
+                    m_pcCamera.Params.m_pcROI.Y = (frmROI.ROI.Y / nHStep) * nHStep;
                     m_pcCamera.Params.m_pcROI.Width = (frmROI.ROI.Width / nWStep) * nWStep;
                     m_pcCamera.Params.m_pcROI.Height = (frmROI.ROI.Height / nHStep) * nHStep;
 
@@ -607,6 +612,7 @@ namespace PointGrayCaller
                     refreshCameraSettings();
 
                 }
+                frmROI.Dispose();
                 m_pcCamera.start(null, 1000);
             }
         }
@@ -762,7 +768,7 @@ namespace PointGrayCaller
                     m_pcCamera.Params.m_afGamma[0] = 1.0f;
                 }
 
-                tbGammaR.Value = (int)(m_pcCamera.Params.m_afGamma[0] * 10);
+                tbGammaR.Value = Math.Max(tbGammaR.Minimum, Math.Min(tbGammaR.Maximum, (int)(m_pcCamera.Params.m_afGamma[0] * 10)));
             }
         }
 
@@ -779,7 +785,7 @@ namespace PointGrayCaller
                     m_pcCamera.Params.m_afGamma[1] = 1.0f;
                 }
 
-                tbGammaG.Value = (int)(m_pcCamera.Params.m_afGamma[1] * 10);
+                tbGammaG.Value = Math.Max(tbGammaG.Minimum, Math.Min(tbGammaG.Maximum, (int)(m_pcCamera.Params.m_afGamma[1] * 10)));
             }
         }
 
@@ -796,7 +802,7 @@ namespace PointGrayCaller
                     m_pcCamera.Params.m_afGamma[2] = 1.0f;
                 }
 
-                tbGammaB.Value = (int)(m_pcCamera.Params.m_afGamma[2] * 10);
+                tbGammaB.Value = Math.Max(tbGammaB.Minimum, Math.Min(tbGammaB.Maximum, (int)(m_pcCamera.Params.m_afGamma[2] * 10)));
             }
         }
 
