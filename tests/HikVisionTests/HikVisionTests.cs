@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -141,6 +142,54 @@ namespace HikVisionTests
         }
 
         [Fact]
+        public void SavedSettingKeepsFractionalGammaAndWhiteBalanceUnderCommaCulture()
+        {
+            CultureInfo pcCulture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            CameraCaller cam = CameraCaller.getInstanceByID(c_strID);
+            try
+            {
+                Assert.True(cam.init(), CameraCaller.LastError);
+                cam.setSetting("<Gamma>1.5,1,2.5</Gamma><WB>0.5,1,1.25</WB>");
+                cam.saveSetting();
+                cam.uninit();
+                cam.setSetting("<Gamma>1,1,1</Gamma><WB>1,1,1</WB>");
+                Assert.True(cam.init(), CameraCaller.LastError);
+                CameraParams pcParams = new CameraParams();
+                pcParams.formString(cam.getSetting());
+                Assert.Equal(new float[] { 1.5f, 1, 2.5f }, pcParams.m_afGamma);
+                Assert.Equal(new float[] { 0.5f, 1, 1.25f }, pcParams.m_afWhiteBalance);
+            }
+            finally
+            {
+                cam.uninit();
+                cam.setSetting("<Gamma>1,1,1</Gamma><WB>1,1,1</WB>");
+                Thread.CurrentThread.CurrentCulture = pcCulture;
+            }
+        }
+
+        // a larger ROI set while grabbing: the fetch that follows must not read past the smaller frame's buffer
+        [Fact]
+        public void RoiGrownWhileStartedKeepsFetching()
+        {
+            CameraCaller cam = open(setting("BGR8Packed", "0,0,64,64"));
+            try
+            {
+                Assert.Equal(64, fetch(cam).Width);
+                Thread.Sleep(100);
+                cam.setSetting(setting("BGR8Packed", "0,0,0,0"));
+                fetch(cam);
+                Bitmap pcBmp = fetch(cam);
+                Assert.Equal(new Size(640, 480), pcBmp.Size);
+                assertColor(pcBmp.GetPixel(540, 101), 60, 60, 180);
+            }
+            finally
+            {
+                cam.uninit();
+            }
+        }
+
+        [Fact]
         public void UnknownSerialFailsWithLastError()
         {
             CameraCaller cam = CameraCaller.getInstanceByID("HK99999999");
@@ -213,6 +262,48 @@ namespace HikVisionTests
             string strSaved = File.ReadAllText(m_strBase + "\\" + c_strID + "-CameraSetting.txt");
             Assert.Contains("<ROI>0,0,320,240</ROI>", strSaved);
             Assert.Contains("<Trigger>1</Trigger>", strSaved);
+        }
+
+        // a gamma typed beyond the track bars' 1..100 (x10) and Enter sets the bar to its end
+        [Fact]
+        public void GammaTypedOutOfRangeSetsTrackBarToItsEnd()
+        {
+            CameraCaller cam = CameraCaller.getInstanceByID(c_strID);
+            Assert.True(cam.init());
+            cam.setSetting(setting("Mono8", "0,0,0,0"));
+            Exception pcError = null;
+            Thread pcUser = new Thread(() =>
+            {
+                Form dlg = waitFor(() => openForm("frmConfig"));
+                try
+                {
+                    foreach (string strColor in new[] { "R", "G", "B" })
+                    {
+                        TextBox edt = (TextBox)dlg.Controls.Find("edtGamma" + strColor, true)[0];
+                        TrackBar tb = (TrackBar)dlg.Controls.Find("tbGamma" + strColor, true)[0];
+                        foreach (string strGamma in new[] { "20", "0.05" })
+                        {
+                            dlg.Invoke((MethodInvoker)delegate
+                            {
+                                edt.Text = strGamma;
+                                typeof(Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                                    .Invoke(edt, new object[] { new KeyPressEventArgs('\r') });
+                            });
+                            Assert.Equal(strGamma == "20" ? tb.Maximum : tb.Minimum, tb.Value);
+                        }
+                    }
+                }
+                catch (Exception e)
+                {
+                    pcError = e;
+                }
+                click(dlg, "btnCancel");
+            });
+            pcUser.Start();
+            cam.showConfigWindow();
+            pcUser.Join();
+            cam.uninit();
+            Assert.Null(pcError);
         }
     }
 }

@@ -738,7 +738,10 @@ namespace HikVisionCameraCaller
                 }
                 else
                 {
-                    MessageBox.Show("当前为视频模式，会存在帧缓冲引起的图像滞后，确定保存为视频吗?");
+                    if (MessageBox.Show("当前为视频模式，会存在帧缓冲引起的图像滞后，确定保存为视频吗?", Text, MessageBoxButtons.YesNo) != DialogResult.Yes)
+                    {
+                        return;
+                    }
                 }
             }
 
@@ -768,11 +771,11 @@ namespace HikVisionCameraCaller
         {
             lock (m_pcLocker)
             {
-                m_pcCamera.stop();
-
                 if (pbView.Image == null)
                     return;
-                frmROISetting frm = new frmROISetting((Bitmap)pbView.Image.Clone());
+                m_pcCamera.stop();
+
+                frmROISetting frm = new frmROISetting((Bitmap)pbView.Image);
                 frm.ROI = m_pcCamera.Params.m_pcROI;
                 if (frm.ShowDialog() == DialogResult.OK)
                 {
@@ -780,6 +783,7 @@ namespace HikVisionCameraCaller
                     m_pcCamera.storeParam();
                     refreshCameraSettings();
                 }
+                frm.Dispose();
                 m_pcCamera.start();
             }
         }
@@ -911,7 +915,7 @@ namespace HikVisionCameraCaller
                 {
                     m_pcCamera.Params.m_afGamma[0] = 1;
                 }
-                tbGammaR.Value = (int)(m_pcCamera.Params.m_afGamma[0] * 10);
+                tbGammaR.Value = Math.Max(tbGammaR.Minimum, Math.Min(tbGammaR.Maximum, (int)(m_pcCamera.Params.m_afGamma[0] * 10)));
             }
         }
 
@@ -927,7 +931,7 @@ namespace HikVisionCameraCaller
                 {
                     m_pcCamera.Params.m_afGamma[1] = 1;
                 }
-                tbGammaG.Value = (int)(m_pcCamera.Params.m_afGamma[1] * 10);
+                tbGammaG.Value = Math.Max(tbGammaG.Minimum, Math.Min(tbGammaG.Maximum, (int)(m_pcCamera.Params.m_afGamma[1] * 10)));
             }
         }
 
@@ -943,7 +947,7 @@ namespace HikVisionCameraCaller
                 {
                     m_pcCamera.Params.m_afGamma[2] = 1;
                 }
-                tbGammaB.Value = (int)(m_pcCamera.Params.m_afGamma[2] * 10);
+                tbGammaB.Value = Math.Max(tbGammaB.Minimum, Math.Min(tbGammaB.Maximum, (int)(m_pcCamera.Params.m_afGamma[2] * 10)));
             }
         }
 

@@ -123,7 +123,7 @@ namespace HikVisionCameraCaller
 
             // 连续模式和单帧分割模式
             m_pcDev.MV_CC_SetEnumValue_NET("ExposureAuto", (uint)MyCamera.MV_CAM_EXPOSURE_AUTO_MODE.MV_EXPOSURE_AUTO_MODE_OFF);
-            m_pcDev.MV_CC_SetEnumValue_NET("AcquisitionBurstFrameCount", 1);
+            m_pcDev.MV_CC_SetIntValue_NET("AcquisitionBurstFrameCount", 1);
             m_pcDev.MV_CC_SetEnumValue_NET("AcquisitionMode", (uint)MyCamera.MV_CAM_ACQUISITION_MODE.MV_ACQ_MODE_CONTINUOUS);
             
             updateCameraSetting();
@@ -132,19 +132,6 @@ namespace HikVisionCameraCaller
 
         protected override void uninitExt()
         {
-            lock (this.m_pcLockerForBmp)
-            {
-                if (m_pcCurBmp != IntPtr.Zero)
-                {
-                    Marshal.FreeHGlobal(m_pcCurBmp);
-                    Marshal.FreeHGlobal(m_pcCurBmpTmp);
-                    Marshal.FreeHGlobal(m_pcCurBmpTmp1);
-                }
-                m_pcCurBmp = IntPtr.Zero;
-                m_pcCurBmpTmp = IntPtr.Zero;
-                m_pcCurBmpTmp1 = IntPtr.Zero;
-                m_nCurBmpLen = 0;
-            }
             if (null == m_pcDev)
             {
                 return;
@@ -158,6 +145,19 @@ namespace HikVisionCameraCaller
             catch (Exception ex)
             {
                 LastError = ex.Message;
+            }
+            lock (this.m_pcLockerForBmp)
+            {
+                if (m_pcCurBmp != IntPtr.Zero)
+                {
+                    Marshal.FreeHGlobal(m_pcCurBmp);
+                    Marshal.FreeHGlobal(m_pcCurBmpTmp);
+                    Marshal.FreeHGlobal(m_pcCurBmpTmp1);
+                }
+                m_pcCurBmp = IntPtr.Zero;
+                m_pcCurBmpTmp = IntPtr.Zero;
+                m_pcCurBmpTmp1 = IntPtr.Zero;
+                m_nCurBmpLen = 0;
             }
         }
 
@@ -195,7 +195,7 @@ namespace HikVisionCameraCaller
             if (pFrameInfo.nWidth != m_nWidth
                 || pFrameInfo.nHeight != m_nHeight)
             {
-                LastError = string.Format("帧中图像大小(%d,%d)和所设图像大小(%d,%d)不符.",
+                LastError = string.Format("帧中图像大小({0},{1})和所设图像大小({2},{3})不符.",
                     pFrameInfo.nWidth, pFrameInfo.nHeight, m_nWidth, m_nHeight);
                 return;
             }
@@ -220,7 +220,10 @@ namespace HikVisionCameraCaller
                         m_pcCurBmpTmp1 = Marshal.AllocHGlobal(m_nCurBmpLen);
                     }
                 }
-                memcpy(m_pcCurBmpTmp, pData, (uint)(m_nWidth * m_nHeight));
+                for (int i = 0; i < m_nHeight; i++)
+                {
+                    memcpy(m_pcCurBmpTmp + i * nNew, pData + i * (int)m_nWidth, m_nWidth);
+                }
             }
             else if (pFrameInfo.enPixelType == MyCamera.MvGvspPixelType.PixelType_Gvsp_Mono10
                 || pFrameInfo.enPixelType == MyCamera.MvGvspPixelType.PixelType_Gvsp_Mono12
@@ -327,12 +330,18 @@ namespace HikVisionCameraCaller
                 }
                 if (pFrameInfo.enPixelType == MyCamera.MvGvspPixelType.PixelType_Gvsp_RGB8_Packed)
                 {
-                    memcpy(m_pcCurBmpTmp, pData, (uint)(nNew * m_nHeight));
+                    for (int i = 0; i < m_nHeight; i++)
+                    {
+                        memcpy(m_pcCurBmpTmp + i * nNew, pData + i * (int)m_nWidth * 3, m_nWidth * 3);
+                    }
                     PictureFormatTransform.Instance.Exg_RB(m_pcCurBmpTmp, (int)m_nWidth, (int)m_nHeight);
                 }
                 else if (pFrameInfo.enPixelType == MyCamera.MvGvspPixelType.PixelType_Gvsp_BGR8_Packed)
                 {
-                    memcpy(m_pcCurBmpTmp, pData, (uint)(nNew * m_nHeight));
+                    for (int i = 0; i < m_nHeight; i++)
+                    {
+                        memcpy(m_pcCurBmpTmp + i * nNew, pData + i * (int)m_nWidth * 3, m_nWidth * 3);
+                    }
                 }
                 else if (pFrameInfo.enPixelType == MyCamera.MvGvspPixelType.PixelType_Gvsp_BayerBG8)
                 {
@@ -540,8 +549,8 @@ namespace HikVisionCameraCaller
                     IntPtr tmp = m_pcCurBmp;
                     m_pcCurBmp = m_pcCurBmpTmp1;
                     m_pcCurBmpTmp1 = tmp;
+                    memcpy(bmp_data.Scan0, m_pcCurBmpTmp1, (uint)Math.Min(bmp_data.Stride * bmp_data.Height, m_nCurBmpLen));
                 }
-                memcpy(bmp_data.Scan0, m_pcCurBmpTmp1, (uint)(bmp_data.Stride * bmp_data.Height));
                 pcBmp.UnlockBits(bmp_data);
 
                 if (Params.m_bFlipH || Params.m_bFlipV)
