@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using DorneTor;
@@ -108,6 +109,11 @@ namespace DorneTorTests
                 Assert.True(pcCam.trigger());
                 Assert.True(pcCam.fetchImage(ref pcBmp, ref nIndex, 3000), CameraCaller.LastError);
                 Assert.False(pcCam.fetchImage(ref pcBmp, ref nIndex, 300));
+                pcCam.stop();
+                Assert.True(pcCam.start()); // 停止后再启动, 仍为触发模式
+                Assert.False(pcCam.fetchImage(ref pcBmp, ref nIndex, 300));
+                Assert.True(pcCam.trigger());
+                Assert.True(pcCam.fetchImage(ref pcBmp, ref nIndex, 3000), CameraCaller.LastError);
             }
             finally
             {
@@ -133,6 +139,31 @@ namespace DorneTorTests
                 Assert.Equal(new Size(320, 240), pcBmp.Size);
                 Assert.Equal(PixelFormat.Format24bppRgb, pcBmp.PixelFormat);
                 Assert.InRange(pcBmp.GetPixel(0, 0).R, 250, 255); // 曝光加倍: 180 -> 255
+            }
+        }
+
+        [Fact]
+        public void SavedSettingKeepsFractionalGammaAndWhiteBalanceUnderCommaCulture()
+        {
+            CultureInfo pcCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            CameraCaller pcCam = Camera(1);
+            try
+            {
+                pcCam.setSetting("<Gamma>1.5,1,2.5</Gamma><WB>0.5,1,1.25</WB>");
+                pcCam.saveSetting();
+                pcCam.uninit();
+                pcCam.setSetting("<Gamma>1,1,1</Gamma><WB>1,1,1</WB>");
+                Assert.True(pcCam.init(), CameraCaller.LastError);
+                CameraParams pcRead = new CameraParams();
+                pcRead.formString(pcCam.getSetting());
+                Assert.Equal(new float[] { 1.5f, 1, 2.5f }, pcRead.m_afGamma);
+                Assert.Equal(new float[] { 0.5f, 1, 1.25f }, pcRead.m_afWhiteBalance);
+            }
+            finally
+            {
+                pcCam.setSetting("<Gamma>1,1,1</Gamma><WB>1,1,1</WB>");
+                System.Threading.Thread.CurrentThread.CurrentCulture = pcCulture;
             }
         }
 
@@ -176,6 +207,38 @@ namespace DorneTorTests
             Assert.Equal(PixelFormat.Format24bppRgb, pcSeen.PixelFormat);
             AssertBands(pcSeen, 4);
             Assert.False(pcCam.Started);
+        }
+
+        [Fact]
+        public void RoiButtonBeforeTheFirstFrameLeavesTheCameraRunning()
+        {
+            CameraCaller pcCam = Camera(0, new CameraParams { m_strPixFmt = "Mono8" });
+            bool bNoImage = false, bStarted = false;
+            string strButton = "";
+            using (Timer pcTimer = new Timer { Interval = 50 })
+            {
+                pcTimer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms)
+                    {
+                        if (f.Name == "frmConfig")
+                        {
+                            pcTimer.Stop();
+                            bNoImage = ((PictureBox)f.Controls.Find("pbView", true)[0]).Image == null; // 取图线程先等 500ms
+                            ((Button)f.Controls.Find("btnROI", true)[0]).PerformClick();
+                            bStarted = pcCam.Started;
+                            strButton = f.Controls.Find("btnStartStop", true)[0].Text;
+                            f.Close();
+                            return;
+                        }
+                    }
+                };
+                pcTimer.Start();
+                pcCam.showConfigWindow();
+            }
+            Assert.True(bNoImage);
+            Assert.True(bStarted);
+            Assert.Equal("停止", strButton);
         }
     }
 }

@@ -730,7 +730,10 @@ namespace DorneTor
                     }
                     else
                     {
-                        MessageBox.Show("当前为视频模式，会存在帧缓冲引起的图像滞后，确定保存为视频吗?");
+                        if (MessageBox.Show("当前为视频模式，会存在帧缓冲引起的图像滞后，确定保存为视频吗?", Text, MessageBoxButtons.YesNo) != DialogResult.Yes)
+                        {
+                            return;
+                        }
                     }                   
                 }
             }
@@ -768,13 +771,13 @@ namespace DorneTor
         {
             lock (m_pcLocker)
             {
-                bool l_bStarted = m_pcCamera.Started;
-                m_pcCamera.stop();
                 if (pbView.Image == null)
                 {
                     return;
                 }
-                frmROISetting frmDlg = new frmROISetting((Bitmap)pbView.Image.Clone());
+                bool l_bStarted = m_pcCamera.Started;
+                m_pcCamera.stop();
+                frmROISetting frmDlg = new frmROISetting((Bitmap)pbView.Image);
                 frmDlg.ROI = m_pcCamera.Params.m_pcROI;
                 if (frmDlg.ShowDialog() == DialogResult.OK)
                 {
@@ -782,6 +785,7 @@ namespace DorneTor
                     m_pcCamera.storeParam();
                     refreshCameraSettings();
                 }
+                frmDlg.Dispose();
                 if (l_bStarted)
                 {
                     m_pcCamera.start(null, 1000);
@@ -949,7 +953,7 @@ namespace DorneTor
                     m_pcCamera.Params.m_afGamma[0] = 1;
                 }
 
-                tbGammaR.Value = (int)(m_pcCamera.Params.m_afGamma[0] * 10);
+                tbGammaR.Value = Math.Max(tbGammaR.Minimum, Math.Min(tbGammaR.Maximum, (int)(m_pcCamera.Params.m_afGamma[0] * 10)));
             }
         }
 
@@ -966,7 +970,7 @@ namespace DorneTor
                     m_pcCamera.Params.m_afGamma[1] = 1;
                 }
 
-                tbGammaG.Value = (int)(m_pcCamera.Params.m_afGamma[1] * 10);
+                tbGammaG.Value = Math.Max(tbGammaG.Minimum, Math.Min(tbGammaG.Maximum, (int)(m_pcCamera.Params.m_afGamma[1] * 10)));
             }
         }
 
@@ -983,7 +987,7 @@ namespace DorneTor
                     m_pcCamera.Params.m_afGamma[2] = 1;
                 }
 
-                tbGammaB.Value = (int)(m_pcCamera.Params.m_afGamma[2] * 10);
+                tbGammaB.Value = Math.Max(tbGammaB.Minimum, Math.Min(tbGammaB.Maximum, (int)(m_pcCamera.Params.m_afGamma[2] * 10)));
             }
         }
 

@@ -64,6 +64,7 @@ namespace DorneTor
 
             try
             {
+                m_pcDev.ConnectionLost -= new EventHandler<EventArgs>(OnConnectLoss);
                 m_pcDev.ConnectionLost += new EventHandler<EventArgs>(OnConnectLoss);
                 if (m_pcDev.Open() == false)
                 {
@@ -178,7 +179,12 @@ namespace DorneTor
 
             try
             {
+                m_pcDev.StreamGrabber.ImageGrabbed -= new EventHandler<GrabbedEventArgs>(OnImageGrabbed);
                 m_pcDev.StreamGrabber.ImageGrabbed += new EventHandler<GrabbedEventArgs>(OnImageGrabbed);
+                if (Params.m_bTrigger) //停止时关闭了触发, 重新打开
+                {
+                    m_pcDev.TriggerSet.Open(Params.m_strTriggerSource);
+                }
 
                 if (m_pcDev.GrabUsingGrabLoopThread() == false)
                 {
@@ -205,7 +211,7 @@ namespace DorneTor
                 return;
             }
 
-            mPixFmt = PixelFormat.Format8bppIndexed;
+            PixelFormat ePixFmt = PixelFormat.Format8bppIndexed;
 
 
             int stride = (int)mData.ImageSize / (int)mData.Height;
@@ -243,7 +249,7 @@ namespace DorneTor
             }
             else if (mData.PixelFmt == EPixelType.Gvsp_Mono10 || mData.PixelFmt == EPixelType.Gvsp_Mono12 || mData.PixelFmt == EPixelType.Gvsp_Mono16)
             {
-                mPixFmt = PixelFormat.Format16bppGrayScale;
+                ePixFmt = PixelFormat.Format16bppGrayScale;
 
                 src_stride = (int)(m_nWidth * 2 + 3) / 4 * 4;
                 if (src_stride * m_nHeight > mnBmpBufferLength)
@@ -286,7 +292,7 @@ namespace DorneTor
             }
             else
             {
-                mPixFmt = PixelFormat.Format24bppRgb;
+                ePixFmt = PixelFormat.Format24bppRgb;
 
                 int dst_out_stride;
 
@@ -484,6 +490,7 @@ namespace DorneTor
                 IntPtr tmp = mBmpBufferTmp;
                 mBmpBufferTmp = mBmpBuffer;
                 mBmpBuffer = tmp;
+                mPixFmt = ePixFmt;
             }
 
             mreImgEvent.Set();
@@ -583,6 +590,7 @@ namespace DorneTor
             catch (Exception e)
             {
                 CameraCaller.LastError = e.Message;
+                return false;
             }
 
             return true;
@@ -633,9 +641,8 @@ namespace DorneTor
                     IntPtr tmp = mBmpBuffer;
                     mBmpBuffer = mBmpDealing;
                     mBmpDealing = tmp;
+                    memcpy(bmpData.Scan0, mBmpDealing, (uint)Math.Min(bmpData.Stride * bmpData.Height, mnBmpBufferLength));
                 }
-
-                memcpy(bmpData.Scan0, mBmpDealing, (uint)(bmpData.Stride * bmpData.Height));
 
                 bitmap.UnlockBits(bmpData);
 
