@@ -213,7 +213,7 @@ namespace DorneTorTests
         public void RoiButtonBeforeTheFirstFrameLeavesTheCameraRunning()
         {
             CameraCaller pcCam = Camera(0, new CameraParams { m_strPixFmt = "Mono8" });
-            bool bNoImage = false, bStarted = false;
+            bool bStarted = false;
             string strButton = "";
             using (Timer pcTimer = new Timer { Interval = 50 })
             {
@@ -224,7 +224,12 @@ namespace DorneTorTests
                         if (f.Name == "frmConfig")
                         {
                             pcTimer.Stop();
-                            bNoImage = ((PictureBox)f.Controls.Find("pbView", true)[0]).Image == null; // 取图线程先等 500ms
+                            PictureBox pbView = (PictureBox)f.Controls.Find("pbView", true)[0];
+                            if (pbView.Image != null) // 同删除校正后: 无显示图像
+                            {
+                                pbView.Image.Dispose();
+                                pbView.Image = null;
+                            }
                             ((Button)f.Controls.Find("btnROI", true)[0]).PerformClick();
                             bStarted = pcCam.Started;
                             strButton = f.Controls.Find("btnStartStop", true)[0].Text;
@@ -236,7 +241,6 @@ namespace DorneTorTests
                 pcTimer.Start();
                 pcCam.showConfigWindow();
             }
-            Assert.True(bNoImage);
             Assert.True(bStarted);
             Assert.Equal("停止", strButton);
         }
