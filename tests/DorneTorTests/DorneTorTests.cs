@@ -210,6 +210,51 @@ namespace DorneTorTests
         }
 
         [Fact]
+        public void GammaTypedOutOfRangeSetsTrackBarToItsEnd()
+        {
+            CameraCaller pcCam = Camera(1, new CameraParams { m_strPixFmt = "Mono8" });
+            string strSeen = "";
+            using (Timer pcTimer = new Timer { Interval = 50 })
+            {
+                pcTimer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms)
+                    {
+                        if (f.Name == "frmConfig")
+                        {
+                            pcTimer.Stop();
+                            try
+                            {
+                                foreach (string strColor in new[] { "R", "G", "B" })
+                                {
+                                    TextBox edt = (TextBox)f.Controls.Find("edtGamma" + strColor, true)[0];
+                                    TrackBar tb = (TrackBar)f.Controls.Find("tbGamma" + strColor, true)[0];
+                                    foreach (string strGamma in new[] { "20", "0.05" })
+                                    {
+                                        edt.Text = strGamma;
+                                        typeof(Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                                            .Invoke(edt, new object[] { new KeyPressEventArgs('\r') });
+                                        strSeen += tb.Value + " ";
+                                    }
+                                }
+                            }
+                            catch (Exception ee)
+                            {
+                                strSeen += ee.InnerException?.Message ?? ee.Message;
+                            }
+                            f.Close();
+                            return;
+                        }
+                    }
+                };
+                pcTimer.Start();
+                pcCam.showConfigWindow();
+            }
+            pcCam.setSetting("<Gamma>1,1,1</Gamma>");
+            Assert.Equal("100 1 100 1 100 1 ", strSeen);
+        }
+
+        [Fact]
         public void RoiButtonBeforeTheFirstFrameLeavesTheCameraRunning()
         {
             CameraCaller pcCam = Camera(0, new CameraParams { m_strPixFmt = "Mono8" });
