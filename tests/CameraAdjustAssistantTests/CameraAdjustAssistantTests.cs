@@ -105,26 +105,33 @@ namespace CameraAdjustAssistantTests
             Assert.NotEqual("", Assistant.LastError);
         }
 
-        [Fact]
-        public void AssistantsShowRequestedImages()
+        //助手窗口取到图像后执行 fnAct, 再关闭窗口
+        static Timer afterFirstFetch(Func<bool> fnFetched, Action<Form> fnAct)
         {
-            int nCalls = 0;
-            string strText = null;
             var timer = new Timer { Interval = 300 };
             timer.Tick += (s, e) =>
             {
                 foreach (Form frm in Application.OpenForms)
                 {
-                    if (nCalls == 0)
+                    if (!fnFetched())
                     {
                         return;
                     }
                     timer.Stop();
-                    strText = frm.Controls.Find(frm.Name == "frmFocus" ? "lblMax" : "lblResemble", true)[0].Text;
+                    fnAct(frm);
                     frm.Close();
                     return;
                 }
             };
+            return timer;
+        }
+
+        [Fact]
+        public void AssistantsShowRequestedImages()
+        {
+            int nCalls = 0;
+            string strText = null;
+            var timer = afterFirstFetch(() => nCalls > 0, frm => strText = frm.Controls.Find(frm.Name == "frmFocus" ? "lblMax" : "lblResemble", true)[0].Text);
 
             //曝光: 参考图与取到的图相同 -> 差异度 0
             timer.Start();
@@ -143,31 +150,20 @@ namespace CameraAdjustAssistantTests
         {
             int nCalls = 0;
             string strSeen = null;
-            var timer = new Timer { Interval = 300 };
-            timer.Tick += (s, e) =>
+            var timer = afterFirstFetch(() => nCalls > 0, frm =>
             {
-                foreach (Form frm in Application.OpenForms)
+                ((RadioButton)frm.Controls.Find("rbManual", true)[0]).Checked = true;
+                //手动刷新, 这次取图抛出异常
+                Assert.Throws<InvalidOperationException>(() => ((Button)frm.Controls.Find("btnUpdate", true)[0]).PerformClick());
+                try
                 {
-                    if (nCalls == 0)
-                    {
-                        return;
-                    }
-                    timer.Stop();
-                    ((RadioButton)frm.Controls.Find("rbManual", true)[0]).Checked = true;
-                    //手动刷新, 这次取图抛出异常
-                    Assert.Throws<InvalidOperationException>(() => ((Button)frm.Controls.Find("btnUpdate", true)[0]).PerformClick());
-                    try
-                    {
-                        strSeen = ((PictureBox)frm.Controls.Find("pbViewSrc", true)[0]).Image.Width.ToString();
-                    }
-                    catch (Exception ee)
-                    {
-                        strSeen = ee.Message;
-                    }
-                    frm.Close();
-                    return;
+                    strSeen = ((PictureBox)frm.Controls.Find("pbViewSrc", true)[0]).Image.Width.ToString();
                 }
-            };
+                catch (Exception ee)
+                {
+                    strSeen = ee.Message;
+                }
+            });
 
             timer.Start();
             Assistant.Instance.showExposureAssistant(gray(64, 48, stripes), () =>

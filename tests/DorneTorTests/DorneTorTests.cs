@@ -209,11 +209,9 @@ namespace DorneTorTests
             Assert.False(pcCam.Started);
         }
 
-        [Fact]
-        public void GammaTypedOutOfRangeSetsTrackBarToItsEnd()
+        // 打开相机配置窗口, 窗口出现后执行 fnAct, 再关闭窗口
+        static void OnConfigWindow(CameraCaller pcCam, Action<Form> fnAct)
         {
-            CameraCaller pcCam = Camera(1, new CameraParams { m_strPixFmt = "Mono8" });
-            string strSeen = "";
             using (Timer pcTimer = new Timer { Interval = 50 })
             {
                 pcTimer.Tick += (s, e) =>
@@ -223,25 +221,7 @@ namespace DorneTorTests
                         if (f.Name == "frmConfig")
                         {
                             pcTimer.Stop();
-                            try
-                            {
-                                foreach (string strColor in new[] { "R", "G", "B" })
-                                {
-                                    TextBox edt = (TextBox)f.Controls.Find("edtGamma" + strColor, true)[0];
-                                    TrackBar tb = (TrackBar)f.Controls.Find("tbGamma" + strColor, true)[0];
-                                    foreach (string strGamma in new[] { "20", "0.05" })
-                                    {
-                                        edt.Text = strGamma;
-                                        typeof(Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                                            .Invoke(edt, new object[] { new KeyPressEventArgs('\r') });
-                                        strSeen += tb.Value + " ";
-                                    }
-                                }
-                            }
-                            catch (Exception ee)
-                            {
-                                strSeen += ee.InnerException?.Message ?? ee.Message;
-                            }
+                            fnAct(f);
                             f.Close();
                             return;
                         }
@@ -250,6 +230,35 @@ namespace DorneTorTests
                 pcTimer.Start();
                 pcCam.showConfigWindow();
             }
+        }
+
+        [Fact]
+        public void GammaTypedOutOfRangeSetsTrackBarToItsEnd()
+        {
+            CameraCaller pcCam = Camera(1, new CameraParams { m_strPixFmt = "Mono8" });
+            string strSeen = "";
+            OnConfigWindow(pcCam, f =>
+            {
+                try
+                {
+                    foreach (string strColor in new[] { "R", "G", "B" })
+                    {
+                        TextBox edt = (TextBox)f.Controls.Find("edtGamma" + strColor, true)[0];
+                        TrackBar tb = (TrackBar)f.Controls.Find("tbGamma" + strColor, true)[0];
+                        foreach (string strGamma in new[] { "20", "0.05" })
+                        {
+                            edt.Text = strGamma;
+                            typeof(Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                                .Invoke(edt, new object[] { new KeyPressEventArgs('\r') });
+                            strSeen += tb.Value + " ";
+                        }
+                    }
+                }
+                catch (Exception ee)
+                {
+                    strSeen += ee.InnerException?.Message ?? ee.Message;
+                }
+            });
             pcCam.setSetting("<Gamma>1,1,1</Gamma>");
             Assert.Equal("100 1 100 1 100 1 ", strSeen);
         }
@@ -260,32 +269,18 @@ namespace DorneTorTests
             CameraCaller pcCam = Camera(0, new CameraParams { m_strPixFmt = "Mono8" });
             bool bStarted = false;
             string strButton = "";
-            using (Timer pcTimer = new Timer { Interval = 50 })
+            OnConfigWindow(pcCam, f =>
             {
-                pcTimer.Tick += (s, e) =>
+                PictureBox pbView = (PictureBox)f.Controls.Find("pbView", true)[0];
+                if (pbView.Image != null) // 同删除校正后: 无显示图像
                 {
-                    foreach (Form f in Application.OpenForms)
-                    {
-                        if (f.Name == "frmConfig")
-                        {
-                            pcTimer.Stop();
-                            PictureBox pbView = (PictureBox)f.Controls.Find("pbView", true)[0];
-                            if (pbView.Image != null) // 同删除校正后: 无显示图像
-                            {
-                                pbView.Image.Dispose();
-                                pbView.Image = null;
-                            }
-                            ((Button)f.Controls.Find("btnROI", true)[0]).PerformClick();
-                            bStarted = pcCam.Started;
-                            strButton = f.Controls.Find("btnStartStop", true)[0].Text;
-                            f.Close();
-                            return;
-                        }
-                    }
-                };
-                pcTimer.Start();
-                pcCam.showConfigWindow();
-            }
+                    pbView.Image.Dispose();
+                    pbView.Image = null;
+                }
+                ((Button)f.Controls.Find("btnROI", true)[0]).PerformClick();
+                bStarted = pcCam.Started;
+                strButton = f.Controls.Find("btnStartStop", true)[0].Text;
+            });
             Assert.True(bStarted);
             Assert.Equal("停止", strButton);
         }
