@@ -133,7 +133,7 @@ void Exg_RB(uchar *puchDIB, int nWidth, int nHeight)
 }
 
 /* 双线性去马赛克：边界处镜像取邻点（保持奇偶），得到 (x,y) 的 R,G,B */
-static int s_raw(const uchar *pRaw, int nStride, int nWidth, int nHeight, int x, int y)
+static int raw_pixel(const uchar *pRaw, int nStride, int nWidth, int nHeight, int x, int y)
 {
     x = x < 0 ? -x : x >= nWidth ? 2 * nWidth - 2 - x : x;
     y = y < 0 ? -y : y >= nHeight ? 2 * nHeight - 2 - y : y;
@@ -145,7 +145,7 @@ static void demosaic(int nType, const uchar *pRaw, int nStride, int nWidth, int 
     /* R 所在的 2x2 位置，顺序 BGGR、RGGB、GRBG、GBRG */
     static const int anRX[4] = { 1, 0, 1, 0 }, anRY[4] = { 1, 0, 0, 1 };
     int nRX = anRX[nType & 3], nRY = anRY[nType & 3];
-#define P(dx, dy) s_raw(pRaw, nStride, nWidth, nHeight, x + (dx), y + (dy))
+#define P(dx, dy) raw_pixel(pRaw, nStride, nWidth, nHeight, x + (dx), y + (dy))
     int nC = P(0, 0);
     int nCross = (P(-1, 0) + P(1, 0) + P(0, -1) + P(0, 1) + 2) / 4;
     int nDiag = (P(-1, -1) + P(1, -1) + P(-1, 1) + P(1, 1) + 2) / 4;
