@@ -833,7 +833,7 @@ namespace PointGrayCaller
                     {
                         camProp.autoManualMode = false;
                         camProp.onOff = true;
-                        camProp.absValue = (float)Params.m_afGamma[0];
+                        camProp.absValue = Params.m_afGamma[0];
                         if (camProp.present)
                         {
                             cam.SetProperty(camProp);
@@ -990,7 +990,7 @@ namespace PointGrayCaller
             {
                 camProp.autoManualMode = false;
                 camProp.onOff = true;
-                camProp.absValue = (float)gammaVal;
+                camProp.absValue = gammaVal;
                 if (camProp.present)
                 {
                     cam.SetProperty(camProp);
