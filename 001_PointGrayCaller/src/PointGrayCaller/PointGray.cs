@@ -887,27 +887,27 @@ namespace PointGrayCaller
                 }
 
 
-                PropertyType gongyiPropType = PropertyType.GAIN;
-                CameraProperty gongyiProperty = cam.GetProperty(gongyiPropType);
-                if (gongyiProperty != null)
+                PropertyType gainPropType = PropertyType.GAIN;
+                CameraProperty gainProp = cam.GetProperty(gainPropType);
+                if (gainProp != null)
                 {
-                    gongyiProperty.absValue = Params.m_fGain;
-                    if (gongyiProperty.present)
+                    gainProp.absValue = Params.m_fGain;
+                    if (gainProp.present)
                     {
-                        cam.SetProperty(gongyiProperty);
+                        cam.SetProperty(gainProp);
                     }
                 }
 
 
-                PropertyType gongyiPropType1 = PropertyType.SHUTTER;
-                CameraProperty gongyiProperty1 = cam.GetProperty(gongyiPropType1);
-                if (gongyiProperty1 != null)
+                PropertyType shutterPropType = PropertyType.SHUTTER;
+                CameraProperty shutterProp = cam.GetProperty(shutterPropType);
+                if (shutterProp != null)
                 {
-                    gongyiProperty1.autoManualMode = false;
-                    gongyiProperty1.absValue = (float)Params.m_nExposureUs / 1000;
-                    if (gongyiProperty1.present)
+                    shutterProp.autoManualMode = false;
+                    shutterProp.absValue = (float)Params.m_nExposureUs / 1000;
+                    if (shutterProp.present)
                     {
-                        cam.SetProperty(gongyiProperty1);
+                        cam.SetProperty(shutterProp);
                     }
                 }                
 
