@@ -156,7 +156,7 @@ namespace PointGrayCaller
         {
             System.Threading.Thread.Sleep(500);
 
-            uint nWidth = 0;
+            uint nFrameIndex = 0;
 
             Bitmap bmp = null;
             bool b = false;
@@ -164,7 +164,7 @@ namespace PointGrayCaller
             {
                 lock (m_pcLocker)
                 {
-                    b = m_pcCamera.fetchImage(ref bmp,ref nWidth, 1000);
+                    b = m_pcCamera.fetchImage(ref bmp,ref nFrameIndex, 1000);
                 }
                 if(b)
                 {
