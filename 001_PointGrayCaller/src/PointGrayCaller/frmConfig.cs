@@ -714,7 +714,7 @@ namespace PointGrayCaller
                     iTemp = 8;
                 }
 
-                int nTemp = (int)(str[i] % 10);
+                int nTemp = str[i] % 10;
 
                 nVal += (int)(nTemp * Math.Pow(10, iTemp));
             }
