@@ -38,7 +38,7 @@ namespace DorneTor
         // 相机指针、句柄
         MelnonexCam m_pcCamera;
 
-        Thread m_pcTread; // 显示图像的线程
+        Thread m_pcThread; // 显示图像的线程
         bool m_bExit;
 
         private object m_pcLocker = new object();
@@ -936,8 +936,8 @@ namespace DorneTor
 
         private void frmConfig_Shown(object sender, EventArgs e)
         {
-            m_pcTread = new Thread(threadFunc);
-            m_pcTread.Start();
+            m_pcThread = new Thread(threadFunc);
+            m_pcThread.Start();
         }
 
         private void edtGammaR_KeyPress(object sender, KeyPressEventArgs e)
