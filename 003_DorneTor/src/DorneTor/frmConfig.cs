@@ -302,17 +302,17 @@ namespace DorneTor
                                 }
 
                                 // pbView长宽的变化有规律，及图像等比缩放成适应pbView的大小
-                                float bviewsize = (float)pbView.Width / pbView.Image.Width;
-                                float l_fViewSize = (float)pbView.Height / pbView.Image.Height;
-                                if (Math.Abs(bviewsize - l_fViewSize) > 0.01)
+                                float l_fWScale = (float)pbView.Width / pbView.Image.Width;
+                                float l_fHScale = (float)pbView.Height / pbView.Image.Height;
+                                if (Math.Abs(l_fWScale - l_fHScale) > 0.01)
                                 {
-                                    if (bviewsize < l_fViewSize)
+                                    if (l_fWScale < l_fHScale)
                                     {
-                                        m_Zoom = bviewsize;
+                                        m_Zoom = l_fWScale;
                                     }
                                     else
                                     {
-                                        m_Zoom = l_fViewSize;
+                                        m_Zoom = l_fHScale;
                                     }
                                     pbView.Width = (int)(pbView.Image.Width * m_Zoom);
                                     pbView.Height = (int)(pbView.Image.Height * m_Zoom);
