@@ -368,12 +368,12 @@ namespace DorneTor
 
                                 lblZoom.Text = string.Format("{0}%", (int)(m_Zoom * 100));
 
-                                Bitmap l_pbbb = (Bitmap)pbView.Image;
+                                Bitmap l_pcViewBmp = (Bitmap)pbView.Image;
 
-                                BitmapData desBmpData = l_pbbb.LockBits(new Rectangle(0, 0, l_pbbb.Width, l_pbbb.Height), ImageLockMode.ReadWrite, l_pbbb.PixelFormat);
+                                BitmapData desBmpData = l_pcViewBmp.LockBits(new Rectangle(0, 0, l_pcViewBmp.Width, l_pcViewBmp.Height), ImageLockMode.ReadWrite, l_pcViewBmp.PixelFormat);
                                 BitmapData srcBmpData = l_pcBitmap.LockBits(new Rectangle(0, 0, l_pcBitmap.Width, l_pcBitmap.Height), ImageLockMode.ReadWrite, l_pcBitmap.PixelFormat);
                                 memcpy(desBmpData.Scan0, srcBmpData.Scan0, (uint)(desBmpData.Stride * desBmpData.Height));
-                                l_pbbb.UnlockBits(desBmpData);
+                                l_pcViewBmp.UnlockBits(desBmpData);
                                 l_pcBitmap.UnlockBits(srcBmpData);
 
                                 pbView.Invalidate();
