@@ -485,7 +485,7 @@ namespace DorneTor
         }
 
         /// <summary>"RGB平衡"滑块事件函数 - 蓝色 </summary>
-        private void tbWBRB_ValueChanged(object sender, EventArgs e)
+        private void tbWBB_ValueChanged(object sender, EventArgs e)
         {
             if (m_bIgnoreWBChange)
                 return;
@@ -1313,7 +1313,7 @@ namespace DorneTor
             this.tbWBB.Size = new Size(208, 21);
             this.tbWBB.TabIndex = 4;
             this.tbWBB.TickStyle = TickStyle.None;
-            this.tbWBB.ValueChanged += new EventHandler(this.tbWBRB_ValueChanged);
+            this.tbWBB.ValueChanged += new EventHandler(this.tbWBB_ValueChanged);
             this.tbWBB.MouseUp += new MouseEventHandler(this.tbWBB_MouseUp);
             // 
             // label3
