@@ -622,18 +622,18 @@ namespace SpinnakerCaller
             }
             try
             {                 
-                IFloat iGain = nodeMap_dev.GetNode<IFloat>("ExposureTime");
-                if (iGain != null && iGain.IsWritable)
+                IFloat iExp = nodeMap_dev.GetNode<IFloat>("ExposureTime");
+                if (iExp != null && iExp.IsWritable)
                 {
-                    if (Params.m_nExposureUs > iGain.Max)
+                    if (Params.m_nExposureUs > iExp.Max)
                     {
-                        Params.m_nExposureUs = (int)iGain.Max;
+                        Params.m_nExposureUs = (int)iExp.Max;
                     }
-                    if (Params.m_nExposureUs < iGain.Min)
+                    if (Params.m_nExposureUs < iExp.Min)
                     {
-                        Params.m_nExposureUs = (int)iGain.Min;
+                        Params.m_nExposureUs = (int)iExp.Min;
                     }
-                    iGain.Value = (Params.m_nExposureUs);
+                    iExp.Value = (Params.m_nExposureUs);
                 }
             }
             catch (System.Exception ex)
