@@ -171,7 +171,7 @@ namespace SpinnakerCaller
             {
                 return;
             }
-            frmROISetting frmROI = new frmROISetting((Bitmap)m_pcBmp);
+            frmROISetting frmROI = new frmROISetting(m_pcBmp);
             frmROI.ROI = m_pcCamera.Params.m_pcROI;
             if (frmROI.ShowDialog() == DialogResult.OK)
             {
