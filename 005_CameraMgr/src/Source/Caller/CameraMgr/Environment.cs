@@ -38,7 +38,7 @@ namespace CameraMgr
             return s_mapCamMgr[strID];
         }
         private string m_strID = "";
-        List<CameraInfo> s_lstCameras = new List<CameraInfo>();
+        List<CameraInfo> m_lstCameras = new List<CameraInfo>();
         Environment(string strID) 
         {
             m_strID = strID;
@@ -79,7 +79,7 @@ namespace CameraMgr
         { get; set; }
         internal void refresh()
         {
-            s_lstCameras.Clear();
+            m_lstCameras.Clear();
             string strCamera = StaticDefine.Instance.getCameras(m_strID);
             while (true)
             {
@@ -95,7 +95,7 @@ namespace CameraMgr
                         CameraInfo info = new CameraInfo();
                         info.brand = CameraBrand.Basler;
                         info.ID = body;
-                        s_lstCameras.Add(info);
+                        m_lstCameras.Add(info);
                     }
                 }
                 else if(brand.CompareTo(DorneTor.CameraCaller.Brand) == 0)
@@ -106,7 +106,7 @@ namespace CameraMgr
                         CameraInfo info = new CameraInfo();
                         info.brand = CameraBrand.MelnoNex;
                         info.ID = body;
-                        s_lstCameras.Add(info);
+                        m_lstCameras.Add(info);
                     }
                 }
                 else if (brand.CompareTo(LocalFileCameraCaller.CameraCaller.Brand) == 0)
@@ -117,7 +117,7 @@ namespace CameraMgr
                         CameraInfo info = new CameraInfo();
                         info.brand = CameraBrand.LocalFiles;
                         info.ID = body;
-                        s_lstCameras.Add(info);
+                        m_lstCameras.Add(info);
                     }
                 }
                 else if (brand.CompareTo(VirtualCamCaller.CameraCaller.Brand) == 0)
@@ -128,7 +128,7 @@ namespace CameraMgr
                         CameraInfo info = new CameraInfo();
                         info.brand = CameraBrand.VirtualCam;
                         info.ID = body;
-                        s_lstCameras.Add(info);
+                        m_lstCameras.Add(info);
                     }
                 }
                 else if (brand.CompareTo(HikVisionCameraCaller.CameraCaller.Brand) == 0)
@@ -139,7 +139,7 @@ namespace CameraMgr
                         CameraInfo info = new CameraInfo();
                         info.brand = CameraBrand.HikVision;
                         info.ID = body;
-                        s_lstCameras.Add(info);
+                        m_lstCameras.Add(info);
                     }
                 }
                 else if (brand.CompareTo(PointGrayCaller.CameraCaller.Brand) == 0)
@@ -150,7 +150,7 @@ namespace CameraMgr
                         CameraInfo info = new CameraInfo();
                         info.brand = CameraBrand.PtGrey;
                         info.ID = body;
-                        s_lstCameras.Add(info);
+                        m_lstCameras.Add(info);
                     }
                 }
                 else if (brand.CompareTo(SpinnakerCaller.CameraCaller.Brand) == 0)
@@ -161,7 +161,7 @@ namespace CameraMgr
                         CameraInfo info = new CameraInfo();
                         info.brand = CameraBrand.Spinnaker;
                         info.ID = body;
-                        s_lstCameras.Add(info);
+                        m_lstCameras.Add(info);
                     }
                 }
             }
@@ -169,18 +169,18 @@ namespace CameraMgr
         public string getCameraSN(int nPos)
         {
             string strID = "";
-            if (nPos >= 0 && nPos < s_lstCameras.Count)
+            if (nPos >= 0 && nPos < m_lstCameras.Count)
             {
-                strID = s_lstCameras[nPos].ID;
+                strID = m_lstCameras[nPos].ID;
             }
             return strID;
         }
         public bool initCamera(int nPos)
         {
             CameraInfo dataCam = null;
-            if (nPos >= 0 && nPos < s_lstCameras.Count)
+            if (nPos >= 0 && nPos < m_lstCameras.Count)
             {
-                dataCam = s_lstCameras[nPos];
+                dataCam = m_lstCameras[nPos];
             }
             bool bRet = true;
             if (dataCam != null)
@@ -311,9 +311,9 @@ namespace CameraMgr
         public void uninitCamera(int nPos)
         {
             CameraInfo dataCam = null;
-            if (nPos >= 0 && nPos < s_lstCameras.Count)
+            if (nPos >= 0 && nPos < m_lstCameras.Count)
             {
-                dataCam = s_lstCameras[nPos];
+                dataCam = m_lstCameras[nPos];
             }
             if (dataCam != null)
             {
@@ -390,9 +390,9 @@ namespace CameraMgr
         public bool startCamera(int nPos)
         {
             CameraInfo dataCam = null;
-            if (nPos >= 0 && nPos < s_lstCameras.Count)
+            if (nPos >= 0 && nPos < m_lstCameras.Count)
             {
-                dataCam = s_lstCameras[nPos];
+                dataCam = m_lstCameras[nPos];
             }
             bool bRet = true;
             if (dataCam != null)
@@ -523,9 +523,9 @@ namespace CameraMgr
         public bool stopCamera(int nPos)
         {
             CameraInfo dataCam = null;
-            if (nPos >= 0 && nPos < s_lstCameras.Count)
+            if (nPos >= 0 && nPos < m_lstCameras.Count)
             {
-                dataCam = s_lstCameras[nPos];
+                dataCam = m_lstCameras[nPos];
             }
             bool bRet = true;
             if (dataCam != null)
@@ -657,9 +657,9 @@ namespace CameraMgr
         {
             bool bRet = true;
             CameraInfo dataCam = null;
-            if (nPos >= 0 && nPos < s_lstCameras.Count)
+            if (nPos >= 0 && nPos < m_lstCameras.Count)
             {
-                dataCam = s_lstCameras[nPos];
+                dataCam = m_lstCameras[nPos];
             }
             if (dataCam != null)
             {
@@ -862,9 +862,9 @@ namespace CameraMgr
         {
             bool bRet = true;
             CameraInfo dataCam = null;
-            if (nPos >= 0 && nPos < s_lstCameras.Count)
+            if (nPos >= 0 && nPos < m_lstCameras.Count)
             {
-                dataCam = s_lstCameras[nPos];
+                dataCam = m_lstCameras[nPos];
             }
             if (dataCam != null)
             {
@@ -1072,9 +1072,9 @@ namespace CameraMgr
         {
             bool bRet = true;
             CameraInfo dataCam = null;
-            if (nPos >= 0 && nPos < s_lstCameras.Count)
+            if (nPos >= 0 && nPos < m_lstCameras.Count)
             {
-                dataCam = s_lstCameras[nPos];
+                dataCam = m_lstCameras[nPos];
             }
             if (dataCam != null)
             {
@@ -1172,9 +1172,9 @@ namespace CameraMgr
         public bool fetchImage(int nPos, ref System.Drawing.Bitmap pcBmp, ref uint nFrameIdx, uint nTimeOutMS)
         {
             CameraInfo dataCam = null;
-            if (nPos >= 0 && nPos < s_lstCameras.Count)
+            if (nPos >= 0 && nPos < m_lstCameras.Count)
             {
-                dataCam = s_lstCameras[nPos];
+                dataCam = m_lstCameras[nPos];
             }
             bool bRet = false;
             if (dataCam != null)
@@ -1266,9 +1266,9 @@ namespace CameraMgr
         public bool triggerCamera(int nPos)
         {
             CameraInfo dataCam = null;
-            if (nPos >= 0 && nPos < s_lstCameras.Count)
+            if (nPos >= 0 && nPos < m_lstCameras.Count)
             {
-                dataCam = s_lstCameras[nPos];
+                dataCam = m_lstCameras[nPos];
             }
             bool bRet = false;
             if (dataCam != null)
@@ -1360,9 +1360,9 @@ namespace CameraMgr
         public bool IsStarted(int nPos)
         {
             CameraInfo dataCam = null;
-            if (nPos >= 0 && nPos < s_lstCameras.Count)
+            if (nPos >= 0 && nPos < m_lstCameras.Count)
             {
-                dataCam = s_lstCameras[nPos];
+                dataCam = m_lstCameras[nPos];
             }
             bool bRet = false;
             if (dataCam != null)
@@ -1440,9 +1440,9 @@ namespace CameraMgr
         public bool IsInited(int nPos)
         {
             CameraInfo dataCam = null;
-            if (nPos >= 0 && nPos < s_lstCameras.Count)
+            if (nPos >= 0 && nPos < m_lstCameras.Count)
             {
-                dataCam = s_lstCameras[nPos];
+                dataCam = m_lstCameras[nPos];
             }
             bool bRet = false;
             if (dataCam != null)
@@ -1521,9 +1521,9 @@ namespace CameraMgr
         {
             string[] pstrExport = new string[0];
             CameraInfo dataCam = null;
-            if (nPos >= 0 && nPos < s_lstCameras.Count)
+            if (nPos >= 0 && nPos < m_lstCameras.Count)
             {
-                dataCam = s_lstCameras[nPos];
+                dataCam = m_lstCameras[nPos];
             }
             if (dataCam != null)
             {
@@ -1583,9 +1583,9 @@ namespace CameraMgr
         {
             string[] pstrExport = new string[0];
             CameraInfo dataCam = null;
-            if (nPos >= 0 && nPos < s_lstCameras.Count)
+            if (nPos >= 0 && nPos < m_lstCameras.Count)
             {
-                dataCam = s_lstCameras[nPos];
+                dataCam = m_lstCameras[nPos];
             }
             if (dataCam != null)
             {
@@ -1645,9 +1645,9 @@ namespace CameraMgr
         {
             string[] pstrExport = new string[0];
             CameraInfo dataCam = null;
-            if (nPos >= 0 && nPos < s_lstCameras.Count)
+            if (nPos >= 0 && nPos < m_lstCameras.Count)
             {
-                dataCam = s_lstCameras[nPos];
+                dataCam = m_lstCameras[nPos];
             }
             if (dataCam != null)
             {
@@ -1705,7 +1705,7 @@ namespace CameraMgr
         internal void configCamera(string strID)
         {
             getAndRemoveBody(ref strID, "[", "]");
-            foreach (CameraInfo info in s_lstCameras)
+            foreach (CameraInfo info in m_lstCameras)
             {
                 if(info.ID.CompareTo(strID) == 0)
                 {
