@@ -165,7 +165,7 @@ namespace HikVisionCameraCaller
             m_pcCamera = pcCamera;
 
             MvCamCtrl.NET.MyCamera.MVCC_ENUMVALUE stVal = new MvCamCtrl.NET.MyCamera.MVCC_ENUMVALUE();
-            if (pcCamera.m_pcDev.MV_CC_GetEnumValue_NET("PixelFormat", ref stVal) == 0)
+            if (pcCamera.m_pcDev.MV_CC_GetEnumValue_NET("PixelFormat", ref stVal) == MvCamCtrl.NET.MyCamera.MV_OK)
             {
                 for (uint i = 0; i < stVal.nSupportedNum; i++)
                 {
@@ -244,7 +244,7 @@ namespace HikVisionCameraCaller
                 }
             }
 
-            if (pcCamera.m_pcDev.MV_CC_GetEnumValue_NET("BalanceWhiteAuto", ref stVal) == 0)
+            if (pcCamera.m_pcDev.MV_CC_GetEnumValue_NET("BalanceWhiteAuto", ref stVal) == MvCamCtrl.NET.MyCamera.MV_OK)
             {
                 for (uint i = 0; i < stVal.nSupportedNum; i++)
                 {
@@ -263,7 +263,7 @@ namespace HikVisionCameraCaller
                 }
             }
 
-            if (pcCamera.m_pcDev.MV_CC_GetEnumValue_NET("TriggerSource", ref stVal) == 0)
+            if (pcCamera.m_pcDev.MV_CC_GetEnumValue_NET("TriggerSource", ref stVal) == MvCamCtrl.NET.MyCamera.MV_OK)
             {
                 for (uint i = 0; i < stVal.nSupportedNum; i++)
                 {
@@ -489,9 +489,9 @@ namespace HikVisionCameraCaller
                 {
                     m_pcCamera.Params.m_afWhiteBalance[0] = tbWBR.Value / 25.0f;
                     MvCamCtrl.NET.MyCamera.MVCC_INTVALUE stIntVal = new MvCamCtrl.NET.MyCamera.MVCC_INTVALUE();
-                    if (m_pcCamera.m_pcDev.MV_CC_SetEnumValue_NET("BalanceRatioSelector", 0) == 0)
+                    if (m_pcCamera.m_pcDev.MV_CC_SetEnumValue_NET("BalanceRatioSelector", 0) == MvCamCtrl.NET.MyCamera.MV_OK)
                     {
-                        if (m_pcCamera.m_pcDev.MV_CC_GetIntValue_NET("BalanceRatio", ref stIntVal) == 0)
+                        if (m_pcCamera.m_pcDev.MV_CC_GetIntValue_NET("BalanceRatio", ref stIntVal) == MvCamCtrl.NET.MyCamera.MV_OK)
                         {
                             uint min = stIntVal.nMin;
                             uint r = (uint)((stIntVal.nMax - min) * m_pcCamera.Params.m_afWhiteBalance[0] / 4 + min + 0.5);
@@ -510,9 +510,9 @@ namespace HikVisionCameraCaller
                 {
                     m_pcCamera.Params.m_afWhiteBalance[1] = tbWBG.Value / 25.0f;
                     MvCamCtrl.NET.MyCamera.MVCC_INTVALUE stIntVal = new MvCamCtrl.NET.MyCamera.MVCC_INTVALUE();
-                    if (m_pcCamera.m_pcDev.MV_CC_SetEnumValue_NET("BalanceRatioSelector", 1) == 0)
+                    if (m_pcCamera.m_pcDev.MV_CC_SetEnumValue_NET("BalanceRatioSelector", 1) == MvCamCtrl.NET.MyCamera.MV_OK)
                     {
-                        if (m_pcCamera.m_pcDev.MV_CC_GetIntValue_NET("BalanceRatio", ref stIntVal) == 0)
+                        if (m_pcCamera.m_pcDev.MV_CC_GetIntValue_NET("BalanceRatio", ref stIntVal) == MvCamCtrl.NET.MyCamera.MV_OK)
                         {
                             uint min = stIntVal.nMin;
                             uint r = (uint)((stIntVal.nMax - min) * m_pcCamera.Params.m_afWhiteBalance[1] / 4 + min + 0.5);
@@ -531,9 +531,9 @@ namespace HikVisionCameraCaller
                 {
                     m_pcCamera.Params.m_afWhiteBalance[2] = tbWBB.Value / 25.0f;
                     MvCamCtrl.NET.MyCamera.MVCC_INTVALUE stIntVal = new MvCamCtrl.NET.MyCamera.MVCC_INTVALUE();
-                    if (m_pcCamera.m_pcDev.MV_CC_SetEnumValue_NET("BalanceRatioSelector", 2) == 0)
+                    if (m_pcCamera.m_pcDev.MV_CC_SetEnumValue_NET("BalanceRatioSelector", 2) == MvCamCtrl.NET.MyCamera.MV_OK)
                     {
-                        if (m_pcCamera.m_pcDev.MV_CC_GetIntValue_NET("BalanceRatio", ref stIntVal) == 0)
+                        if (m_pcCamera.m_pcDev.MV_CC_GetIntValue_NET("BalanceRatio", ref stIntVal) == MvCamCtrl.NET.MyCamera.MV_OK)
                         {
                             uint min = stIntVal.nMin;
                             uint r = (uint)((stIntVal.nMax - min) * m_pcCamera.Params.m_afWhiteBalance[2] / 4 + min + 0.5);
@@ -586,7 +586,7 @@ namespace HikVisionCameraCaller
                     edtGammaR.Text = m_pcCamera.Params.m_afGamma[0].ToString("f2");
                     MvCamCtrl.NET.MyCamera.MVCC_FLOATVALUE stFloatVal = new MvCamCtrl.NET.MyCamera.MVCC_FLOATVALUE();
                     {
-                        if (m_pcCamera.m_pcDev.MV_CC_GetFloatValue_NET("Gamma", ref stFloatVal) == 0)
+                        if (m_pcCamera.m_pcDev.MV_CC_GetFloatValue_NET("Gamma", ref stFloatVal) == MvCamCtrl.NET.MyCamera.MV_OK)
                         {
                             float v = m_pcCamera.Params.m_afGamma[0];
                             if (v < stFloatVal.fMin)
