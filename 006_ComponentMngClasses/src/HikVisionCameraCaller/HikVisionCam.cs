@@ -791,27 +791,27 @@ namespace HikVisionCameraCaller
                 {
                     switch (stValue.nSupportValue[i])
                     {
-                        case 0:
+                        case (uint)MyCamera.MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_LINE0:
                             {
                                 lst.Add("Line0");
                                 break;
                             }
-                        case 1:
+                        case (uint)MyCamera.MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_LINE1:
                             {
                                 lst.Add("Line1");
                                 break;
                             }
-                        case 2:
+                        case (uint)MyCamera.MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_LINE2:
                             {
                                 lst.Add("Line2");
                                 break;
                             }
-                        case 3:
+                        case (uint)MyCamera.MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_LINE3:
                             {
                                 lst.Add("Line3");
                                 break;
                             }
-                        case 7:
+                        case (uint)MyCamera.MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_SOFTWARE:
                             {
                                 lst.Add("Software");
                                 break;
@@ -836,17 +836,17 @@ namespace HikVisionCameraCaller
                 {
                     switch (stValue.nSupportValue[i])
                     {
-                        case 0:
+                        case (uint)MyCamera.MV_CAM_BALANCEWHITE_AUTO.MV_BALANCEWHITE_AUTO_OFF:
                             {
                                 lst.Add("Off");
                                 break;
                             }
-                        case 1:
+                        case (uint)MyCamera.MV_CAM_BALANCEWHITE_AUTO.MV_BALANCEWHITE_AUTO_CONTINUOUS:
                             {
                                 lst.Add("Continuous");
                                 break;
                             }
-                        case 2:
+                        case (uint)MyCamera.MV_CAM_BALANCEWHITE_AUTO.MV_BALANCEWHITE_AUTO_ONCE:
                             {
                                 lst.Add("Once");
                                 break;
@@ -1060,12 +1060,12 @@ namespace HikVisionCameraCaller
             {
                 switch (EnumParam.nCurValue)
                 {
-                    case 0:
+                    case (uint)MyCamera.MV_CAM_TRIGGER_MODE.MV_TRIGGER_MODE_OFF:
                         {
                             Params.m_bTrigger = false;
                             break;
                         }
-                    case 1:
+                    case (uint)MyCamera.MV_CAM_TRIGGER_MODE.MV_TRIGGER_MODE_ON:
                         {
                             Params.m_bTrigger = true;
                             break;
@@ -1076,27 +1076,27 @@ namespace HikVisionCameraCaller
             {
                 switch (EnumParam.nCurValue)
                 {
-                    case 0:
+                    case (uint)MyCamera.MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_LINE0:
                         {
                             Params.m_strTriggerSource = "Line0";
                             break;
                         }
-                    case 1:
+                    case (uint)MyCamera.MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_LINE1:
                         {
                             Params.m_strTriggerSource = "Line1";
                             break;
                         }
-                    case 2:
+                    case (uint)MyCamera.MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_LINE2:
                         {
                             Params.m_strTriggerSource = "Line2";
                             break;
                         }
-                    case 3:
+                    case (uint)MyCamera.MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_LINE3:
                         {
                             Params.m_strTriggerSource = "Line3";
                             break;
                         }
-                    case 7:
+                    case (uint)MyCamera.MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_SOFTWARE:
                         {
                             Params.m_strTriggerSource = "Software";
                             break;

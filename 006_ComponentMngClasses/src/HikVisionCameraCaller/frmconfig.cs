@@ -250,13 +250,13 @@ namespace HikVisionCameraCaller
                 {
                     switch (stVal.nSupportValue[i])
                     {
-                        case 0:
+                        case (uint)MvCamCtrl.NET.MyCamera.MV_CAM_BALANCEWHITE_AUTO.MV_BALANCEWHITE_AUTO_OFF:
                             cmbAutoWB.Items.Add("Off");
                             break;
-                        case 1:
+                        case (uint)MvCamCtrl.NET.MyCamera.MV_CAM_BALANCEWHITE_AUTO.MV_BALANCEWHITE_AUTO_CONTINUOUS:
                             cmbAutoWB.Items.Add("Continuous");
                             break;
-                        case 2:
+                        case (uint)MvCamCtrl.NET.MyCamera.MV_CAM_BALANCEWHITE_AUTO.MV_BALANCEWHITE_AUTO_ONCE:
                             cmbAutoWB.Items.Add("Once");
                             break;
                     }
@@ -269,19 +269,19 @@ namespace HikVisionCameraCaller
                 {
                     switch (stVal.nSupportValue[i])
                     {
-                        case 0:
+                        case (uint)MvCamCtrl.NET.MyCamera.MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_LINE0:
                             cmbTriggerSource.Items.Add("Line0");
                             break;
-                        case 1:
+                        case (uint)MvCamCtrl.NET.MyCamera.MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_LINE1:
                             cmbTriggerSource.Items.Add("Line1");
                             break;
-                        case 2:
+                        case (uint)MvCamCtrl.NET.MyCamera.MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_LINE2:
                             cmbTriggerSource.Items.Add("Line2");
                             break;
-                        case 3:
+                        case (uint)MvCamCtrl.NET.MyCamera.MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_LINE3:
                             cmbTriggerSource.Items.Add("Line3");
                             break;
-                        case 7:
+                        case (uint)MvCamCtrl.NET.MyCamera.MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_SOFTWARE:
                             cmbTriggerSource.Items.Add("Software");
                             break;
                     }
