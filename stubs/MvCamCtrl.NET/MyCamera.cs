@@ -156,8 +156,8 @@ namespace MvCamCtrl.NET
                 }
                 m_pcEnumSupport["PixelFormat"] = lstPix.ToArray();
                 m_pcEnumSupport["ExposureAuto"] = m_pcEnumSupport["AcquisitionMode"] = m_pcEnumSupport["GainAuto"] = new uint[] { 0 };
-                m_pcEnumSupport["TriggerMode"] = new uint[] { 0, 1 };
-                m_pcEnumSupport["TriggerSource"] = new uint[] { 0, 7 };
+                m_pcEnumSupport["TriggerMode"] = new uint[] { (uint)MV_CAM_TRIGGER_MODE.MV_TRIGGER_MODE_OFF, (uint)MV_CAM_TRIGGER_MODE.MV_TRIGGER_MODE_ON };
+                m_pcEnumSupport["TriggerSource"] = new uint[] { (uint)MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_LINE0, (uint)MV_CAM_TRIGGER_SOURCE.MV_TRIGGER_SOURCE_SOFTWARE };
                 if (bColor)
                 {
                     m_pcEnumSupport["BalanceWhiteAuto"] = m_pcEnumSupport["BalanceRatioSelector"] = new uint[] { 0, 1, 2 };
@@ -172,7 +172,7 @@ namespace MvCamCtrl.NET
             public void Apply()
             {
                 m_pcCam.Pixel = s_pcPixels[(MvGvspPixelType)m_pcEnums["PixelFormat"]];
-                m_pcCam.TriggerMode = m_pcEnums["TriggerMode"] == 1;
+                m_pcCam.TriggerMode = m_pcEnums["TriggerMode"] == (uint)MV_CAM_TRIGGER_MODE.MV_TRIGGER_MODE_ON;
                 m_pcCam.ExposureUs = m_pcFloats["ExposureTime"];
                 m_pcCam.GainDb = m_pcFloats["Gain"];
                 m_pcCam.Gamma = m_pcFloats["Gamma"];
