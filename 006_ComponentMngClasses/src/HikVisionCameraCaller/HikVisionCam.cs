@@ -654,7 +654,7 @@ namespace HikVisionCameraCaller
             {
                 for (int i = 0; i < stValue.nSupportedNum; ++i)
                 {
-                    switch ((MyCamera.MvGvspPixelType)(int)stValue.nSupportValue[i])
+                    switch ((MyCamera.MvGvspPixelType)stValue.nSupportValue[i])
                     {
                         case MyCamera.MvGvspPixelType.PixelType_Gvsp_Mono8:
                             {
