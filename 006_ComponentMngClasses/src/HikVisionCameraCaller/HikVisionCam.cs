@@ -1007,7 +1007,7 @@ namespace HikVisionCameraCaller
                         }
                 }
             }
-            bool bAutoBalance = false; 
+            bool bManualBalance = false; 
             if (m_pcDev.MV_CC_GetEnumValue_NET("BalanceWhiteAuto", ref EnumParam) == MyCamera.MV_OK)
             {
                 switch (EnumParam.nCurValue)
@@ -1030,10 +1030,10 @@ namespace HikVisionCameraCaller
                 }
                 if (EnumParam.nCurValue == (uint)MyCamera.MV_CAM_BALANCEWHITE_AUTO.MV_BALANCEWHITE_AUTO_OFF)
                 {
-                    bAutoBalance = true;
+                    bManualBalance = true;
                 }
             }
-            if (bAutoBalance)
+            if (bManualBalance)
             {
                 //白平衡自动关闭则手动控制白平衡参数
                 string[] pSource = {"Red", "Green", "Blue"};
