@@ -335,14 +335,14 @@ namespace HikVisionCameraCaller
                             if (bmp.PixelFormat == System.Drawing.Imaging.PixelFormat.Format16bppGrayScale)
                             {
                                 System.Drawing.Bitmap bmp1 = new System.Drawing.Bitmap(bmp.Width, bmp.Height, System.Drawing.Imaging.PixelFormat.Format8bppIndexed);
-                                System.Drawing.Imaging.BitmapData bdd16 = bmp1.LockBits(new System.Drawing.Rectangle(0, 0, bmp1.Width, bmp1.Height),
+                                System.Drawing.Imaging.BitmapData bdd8 = bmp1.LockBits(new System.Drawing.Rectangle(0, 0, bmp1.Width, bmp1.Height),
                                                     System.Drawing.Imaging.ImageLockMode.ReadWrite, bmp1.PixelFormat);
-                                System.Drawing.Imaging.BitmapData bdd161 = bmp.LockBits(new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height),
+                                System.Drawing.Imaging.BitmapData bdd16 = bmp.LockBits(new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height),
                                                     System.Drawing.Imaging.ImageLockMode.ReadWrite, bmp.PixelFormat);
-                                PictureFormatTransformCaller.PictureFormatTransform.Instance.Gray16_To_Gray8(bdd161.Scan0, bdd16.Scan0, bdd161.Stride,
-                                    bdd16.Stride, bdd161.Width, bdd161.Height);
-                                bmp1.UnlockBits(bdd16);
-                                bmp.UnlockBits(bdd161);
+                                PictureFormatTransformCaller.PictureFormatTransform.Instance.Gray16_To_Gray8(bdd16.Scan0, bdd8.Scan0, bdd16.Stride,
+                                    bdd8.Stride, bdd16.Width, bdd16.Height);
+                                bmp1.UnlockBits(bdd8);
+                                bmp.UnlockBits(bdd16);
 
                                 bmp.Dispose();
                                 bmp = bmp1;
