@@ -49,7 +49,7 @@ float getClarity(const unsigned char *puchGray, int nWidth, int nStride, int nHe
 /* 像素灰度的标准差 */
 float countDeviation(const unsigned char *puchGray, int nWidth, int nStride, int nHeight)
 {
-    double dSum = 0, dSum2 = 0, dN = (double)nWidth * nHeight, dMean;
+    double dSum = 0, dSum2 = 0, dN = (double)nWidth * nHeight, dMean, dVariance;
     int x, y;
     if (dN <= 0)
     {
@@ -65,8 +65,8 @@ float countDeviation(const unsigned char *puchGray, int nWidth, int nStride, int
         }
     }
     dMean = dSum / dN;
-    dMean = dSum2 / dN - dMean * dMean;
-    return (float)sqrt(dMean > 0 ? dMean : 0);
+    dVariance = dSum2 / dN - dMean * dMean;
+    return (float)sqrt(dVariance > 0 ? dVariance : 0);
 }
 
 /* 24位 B,G,R (行按4字节对齐) -> 8位亮度 (BT.601) */
