@@ -28,7 +28,7 @@ namespace CameraAdjustAssistantTests
             return pcBmp;
         }
 
-        static int stripes(int x, int y)
+        static int checkerboard(int x, int y)
         {
             return (x / 4 + y / 4) % 2 * 200;
         }
@@ -44,14 +44,14 @@ namespace CameraAdjustAssistantTests
                 {
                     for (int i = -2; i <= 2; ++i)
                     {
-                        nSum += stripes(x + i + 2, y + j + 2);
+                        nSum += checkerboard(x + i + 2, y + j + 2);
                     }
                 }
                 return nSum / 25;
             };
             foreach (int nZoomOut in new[] { 0, 1 })
             {
-                float fSharp = Assistant.Instance.getClarity(gray(61, 40, stripes), nZoomOut);
+                float fSharp = Assistant.Instance.getClarity(gray(61, 40, checkerboard), nZoomOut);
                 float fBlur = Assistant.Instance.getClarity(gray(61, 40, fnBlur), nZoomOut);
                 Assert.True(fBlur > 0 && fSharp > 2 * fBlur, fSharp + " " + fBlur);
             }
@@ -74,7 +74,7 @@ namespace CameraAdjustAssistantTests
         [Fact]
         public void CompareHistogramIsZeroForSameAndGrowsWithDifference()
         {
-            float[] afA = Assistant.Instance.countHisttogram(gray(8, 8, stripes));
+            float[] afA = Assistant.Instance.countHisttogram(gray(8, 8, checkerboard));
             float[] afB = Assistant.Instance.countHisttogram(gray(8, 8, (x, y) => x < 4 ? 0 : 100));
             float[] afC = Assistant.Instance.countHisttogram(gray(8, 8, (x, y) => 50));
             Assert.Equal(0, Assistant.Instance.compareHistogram(afA, afA), 3);
@@ -135,13 +135,13 @@ namespace CameraAdjustAssistantTests
 
             //曝光: 参考图与取到的图相同 -> 差异度 0
             timer.Start();
-            Assistant.Instance.showExposureAssistant(gray(64, 48, stripes), () => { ++nCalls; return gray(64, 48, stripes); });
+            Assistant.Instance.showExposureAssistant(gray(64, 48, checkerboard), () => { ++nCalls; return gray(64, 48, checkerboard); });
             Assert.Equal("0.00", strText);
 
             //调焦: 24位图转灰度后计算清晰度
             nCalls = 0;
             timer.Start();
-            Assistant.Instance.showFocusAssistant(() => { ++nCalls; return gray(64, 48, stripes).Clone(new Rectangle(0, 0, 64, 48), PixelFormat.Format24bppRgb); });
+            Assistant.Instance.showFocusAssistant(() => { ++nCalls; return gray(64, 48, checkerboard).Clone(new Rectangle(0, 0, 64, 48), PixelFormat.Format24bppRgb); });
             Assert.True(float.Parse(strText) > 0, strText);
         }
 
@@ -166,13 +166,13 @@ namespace CameraAdjustAssistantTests
             });
 
             timer.Start();
-            Assistant.Instance.showExposureAssistant(gray(64, 48, stripes), () =>
+            Assistant.Instance.showExposureAssistant(gray(64, 48, checkerboard), () =>
             {
                 if (++nCalls == 2)
                 {
                     throw new InvalidOperationException("相机暂不可用");
                 }
-                return gray(64, 48, stripes);
+                return gray(64, 48, checkerboard);
             });
             Assert.Equal(2, nCalls);
             Assert.Equal("64", strSeen);
