@@ -651,7 +651,7 @@ namespace BaslerCameraCaller
 
         public void loadParam()
         {
-            NODEMAP_HANDLE hodeMap = Pylon.DeviceGetNodeMap(m_pcDev);
+            NODEMAP_HANDLE hNodeMap = Pylon.DeviceGetNodeMap(m_pcDev);
 
             // 像素格式
             try
@@ -699,7 +699,7 @@ namespace BaslerCameraCaller
                             Pylon.DeviceFeatureFromString(m_pcDev, "BalanceRatioSelector", acBalanceRatioSelector[i]);
                             if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "BalanceRatio"))
                             {
-                                EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hodeMap, "BalanceRatio"));
+                                EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hNodeMap, "BalanceRatio"));
                                 switch (eNodeType)
                                 {
                                     case EGenApiNodeType.IntegerNode:
@@ -728,7 +728,7 @@ namespace BaslerCameraCaller
                             }
                             else if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "BalanceRatioAbs"))
                             {
-                                EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hodeMap, "BalanceRatioAbs"));
+                                EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hNodeMap, "BalanceRatioAbs"));
                                 switch (eNodeType)
                                 {
                                     case EGenApiNodeType.IntegerNode:
@@ -766,7 +766,7 @@ namespace BaslerCameraCaller
             {
                 if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "Gamma"))
                 {
-                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hodeMap, "Gamma"));
+                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hNodeMap, "Gamma"));
                     switch (eNodeType)
                     {
 
@@ -786,7 +786,7 @@ namespace BaslerCameraCaller
                 }
                 else if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "GammaAbs"))
                 {
-                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hodeMap, "GammaAbs"));
+                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hNodeMap, "GammaAbs"));
                     switch (eNodeType)
                     {
 
@@ -848,7 +848,7 @@ namespace BaslerCameraCaller
             {
                 if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "TriggerDelay"))
                 {
-                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hodeMap, "TriggerDelay"));
+                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hNodeMap, "TriggerDelay"));
                     switch (eNodeType)
                     {
 
@@ -868,7 +868,7 @@ namespace BaslerCameraCaller
                 }
                 else if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "TriggerDelayAbs"))
                 {
-                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hodeMap, "TriggerDelayAbs"));
+                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hNodeMap, "TriggerDelayAbs"));
                     switch (eNodeType)
                     {
 
@@ -897,7 +897,7 @@ namespace BaslerCameraCaller
             {
                 if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "Gain"))
                 {
-                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hodeMap, "Gain"));
+                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hNodeMap, "Gain"));
                     switch (eNodeType)
                     {
 
@@ -917,7 +917,7 @@ namespace BaslerCameraCaller
                 }
                 else if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "GainRaw"))
                 {
-                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hodeMap, "GainRaw"));
+                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hNodeMap, "GainRaw"));
                     switch (eNodeType)
                     {
 
@@ -946,7 +946,7 @@ namespace BaslerCameraCaller
             {
                 if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "ExposureTime"))
                 {
-                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hodeMap, "ExposureTime"));
+                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hNodeMap, "ExposureTime"));
                     switch (eNodeType)
                     {
 
@@ -966,7 +966,7 @@ namespace BaslerCameraCaller
                 }
                 else if (Pylon.DeviceFeatureIsAvailable(m_pcDev, "ExposureTimeAbs"))
                 {
-                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hodeMap, "ExposureTimeAbs"));
+                    EGenApiNodeType eNodeType = GenApi.NodeGetType(GenApi.NodeMapGetNode(hNodeMap, "ExposureTimeAbs"));
                     switch (eNodeType)
                     {
 
