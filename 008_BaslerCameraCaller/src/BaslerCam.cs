@@ -1061,8 +1061,8 @@ namespace BaslerCameraCaller
                                                 double dblMin = Pylon.DeviceGetIntegerFeatureMin(m_pcDev, "BalanceRatioAbs");
                                                 double dblMax = Pylon.DeviceGetIntegerFeatureMax(m_pcDev, "BalanceRatioAbs");
                                                 double dblRange = dblMax - dblMin;
-                                                double bblValue = (double)(Params.m_afWhiteBalance[i] / 10.0f); 
-                                                double dblBalanceValue = bblValue * dblRange + dblMin;
+                                                double dblValue = (double)(Params.m_afWhiteBalance[i] / 10.0f); 
+                                                double dblBalanceValue = dblValue * dblRange + dblMin;
                                                 Pylon.DeviceSetIntegerFeature(m_pcDev, "BalanceRatioAbs", (long)dblBalanceValue);
                                             }
                                             break;
