@@ -348,7 +348,7 @@ namespace BaslerCameraCaller
                         return bRetVal;
                     }  
                     
-                    if((Int32)m_hGrabResult.PixelType == 0x01080001 && nArraySize == nDataSize)
+                    if(m_hGrabResult.PixelType == EPylonPixelType.PixelType_Mono8 && nArraySize == nDataSize)
                     {
                         if (pcBmp != null)
                         {
