@@ -121,7 +121,7 @@ namespace BaslerCameraCaller
             {
                 return;
             }
-            frmROISetting frmROI = new frmROISetting((Bitmap)m_pcBmp);
+            frmROISetting frmROI = new frmROISetting(m_pcBmp);
             if (frmROI.ShowDialog() == DialogResult.OK)
             {
                 m_pcCamera.stop();
