@@ -473,7 +473,7 @@ int getSmallPoints(const unsigned char *puchGray, int nWidth, int nHeight, int n
 
 /* ---------------- QR点标定板 ---------------- */
 
-/* 以最靠近 (fCx,fCy) 的点为原点, 按邻点把点排成网格 pnIJ (i 向右, j 向下); 返回排入的点序号数组 (广度优先顺序) 的长度 */
+/* 以最靠近 (dCx,dCy) 的点为原点, 按邻点把点排成网格 pnIJ (i 向右, j 向下); 返回排入的点序号数组 (广度优先顺序) 的长度 */
 static int indexLattice(const double *pdPts, int n, double dCx, double dCy, int *pnIJ, int *pnOrder)
 {
     if (n < 4)
