@@ -30,10 +30,10 @@ namespace SpinnakerCaller
                     m_strPixFmt = strPixFmt;
                 }
 
-                string strWhiptBalance = getAndRemoveBody(ref str, "<WBAuto>", "</WBAuto>");
-                if (strWhiptBalance.Length > 0)
+                string strWBAuto = getAndRemoveBody(ref str, "<WBAuto>", "</WBAuto>");
+                if (strWBAuto.Length > 0)
                 {
-                    m_strWhiteBalanceAuto = strWhiptBalance;
+                    m_strWhiteBalanceAuto = strWBAuto;
                 }
 
                 string strTriggerSource = getAndRemoveBody(ref str, "<TriggerSource>", "</TriggerSource>");
