@@ -88,17 +88,16 @@ namespace BaslerCameraCaller
             CameraCaller pcCamera = null;
             if (strID.Length > 0)
             {
-                string strKey = strID;
                 lock (s_pcLockerForIns)	//过滤保证线程安全
                 {
-                    if (!s_pcCamInstances.ContainsKey(strKey))
+                    if (!s_pcCamInstances.ContainsKey(strID))
                     {
                         pcCamera = getInstanceByIDEx(strID);
-                        s_pcCamInstances.Add(strKey, pcCamera);
+                        s_pcCamInstances.Add(strID, pcCamera);
                     }
                     else
                     {
-                        pcCamera = s_pcCamInstances[strKey];
+                        pcCamera = s_pcCamInstances[strID];
                     }
                 }
             }
@@ -421,8 +420,7 @@ namespace BaslerCameraCaller
                 astrID = new string[nCount];
                 for (uint i = 0; i < nCount; i++)
                 {
-                    string strInfo = Pylon.DeviceInfoGetPropertyValueByName(Pylon.GetDeviceInfoHandle(i), "SerialNumber");
-                    astrID[i] = strInfo;
+                    astrID[i] = Pylon.DeviceInfoGetPropertyValueByName(Pylon.GetDeviceInfoHandle(i), "SerialNumber");
                 }
                 if (!bTmp)
                 {

@@ -73,17 +73,16 @@ namespace DorneTor
             CameraCaller pcCamera = null;
             if (strID.Length > 0)
             {
-                string strKey = strID;
                 lock (s_pcLockerForIns)	//过滤保证线程安全
                 {
-                    if (!s_pcCamInstances.ContainsKey(strKey))
+                    if (!s_pcCamInstances.ContainsKey(strID))
                     {
                         pcCamera = getInstanceByIDEx(strID);
-                        s_pcCamInstances.Add(strKey, pcCamera);
+                        s_pcCamInstances.Add(strID, pcCamera);
                     }
                     else
                     {
-                        pcCamera = s_pcCamInstances[strKey];
+                        pcCamera = s_pcCamInstances[strID];
                     }
                 }
             }

@@ -73,17 +73,16 @@ namespace SpinnakerCaller
             CameraCaller pcCamera = null;
             if (strID.Length > 0)
             {
-                string strKey = strID;
                 lock (s_pcLockerForIns)	//过滤保证线程安全
                 {
-                    if (!s_pcCamInstances.ContainsKey(strKey))
+                    if (!s_pcCamInstances.ContainsKey(strID))
                     {
                         pcCamera = getInstanceByIDEx(strID);
-                        s_pcCamInstances.Add(strKey, pcCamera);
+                        s_pcCamInstances.Add(strID, pcCamera);
                     }
                     else
                     {
-                        pcCamera = s_pcCamInstances[strKey];
+                        pcCamera = s_pcCamInstances[strID];
                     }
                 }
             }
@@ -115,7 +114,7 @@ namespace SpinnakerCaller
 
         //重写接口
 
-        //探测设备IP信息(必须是在 pylon 没有初始化期间 调用)
+        //探测设备IP信息
         public abstract bool GigeForceIP(string strAddress, string strSubNet, string strDefaultGateWay);
         public abstract bool GigeNetInfo(out string strAddress, out string strSubNet, out string strDefaultGateWay); //获取 IPInfo
 
