@@ -43,11 +43,11 @@ namespace PointGrayCaller
                 btnRectify.Enabled = true;
                 btnDelRectify.Enabled = false;
             }
-            m_pcTread = new System.Threading.Thread(
+            m_pcThread = new System.Threading.Thread(
                 new System.Threading.ThreadStart(threadFunc)
                 );
 
-            m_pcTread.Start();
+            m_pcThread.Start();
         }
 
         #endregion
@@ -919,7 +919,7 @@ namespace PointGrayCaller
         #region Form use variables.
 
         private PointGrayCam m_pcCamera;//当前配置的相机.
-        private System.Threading.Thread m_pcTread;
+        private System.Threading.Thread m_pcThread;
         private bool m_bExit;
         private bool m_bIgnorePixfmtChange;
         private bool m_bIgnoreWBChange;
