@@ -10,7 +10,7 @@ namespace HikVisionCameraCaller
     {
         HikVisionCam m_pcCamera;
 
-        System.Threading.Thread m_pcTread;
+        System.Threading.Thread m_pcThread;
         bool m_bExit;
 
         private object m_pcLocker = new object();
@@ -301,8 +301,8 @@ namespace HikVisionCameraCaller
                 btnDelRectify.Enabled = false;
             }
             
-            m_pcTread = new System.Threading.Thread(threadFunc);
-            m_pcTread.Start();
+            m_pcThread = new System.Threading.Thread(threadFunc);
+            m_pcThread.Start();
         }
 
         [System.Runtime.InteropServices.DllImport("ntdll.dll", EntryPoint = "memcpy",
@@ -523,7 +523,7 @@ namespace HikVisionCameraCaller
             }
         }
 
-        private void tbWBRB_ValueChanged(object sender, EventArgs e)
+        private void tbWBB_ValueChanged(object sender, EventArgs e)
         {
             if (!m_bIgnoreWBChange)
             {
@@ -1175,7 +1175,7 @@ namespace HikVisionCameraCaller
             this.tbWBB.Size = new System.Drawing.Size(208, 21);
             this.tbWBB.TabIndex = 4;
             this.tbWBB.TickStyle = System.Windows.Forms.TickStyle.None;
-            this.tbWBB.ValueChanged += new System.EventHandler(this.tbWBRB_ValueChanged);
+            this.tbWBB.ValueChanged += new System.EventHandler(this.tbWBB_ValueChanged);
             this.tbWBB.MouseUp += new System.Windows.Forms.MouseEventHandler(this.tbWBB_MouseUp);
             // 
             // btnWBReset
