@@ -104,7 +104,6 @@ namespace FlyCapture2Managed
         private int m_nCapacity;
 
         public uint receivedDataSize { get; private set; }
-        public uint cols { get; private set; }
         public uint stride { get; private set; }
         public PixelFormat pixelFormat { get; private set; }
         // stays valid until the next RetrieveBuffer into this image
@@ -120,7 +119,6 @@ namespace FlyCapture2Managed
             }
             Marshal.Copy(pcFrame.Data, 0, m_pBuffer, pcFrame.Data.Length);
             receivedDataSize = (uint)pcFrame.Data.Length;
-            cols = (uint)pcFrame.Width;
             stride = (uint)pcFrame.Stride;
             pixelFormat = SimDevice.toFormat(pcFrame.Pixel);
         }
